@@ -1,0 +1,9 @@
+using UnityEngine;
+using CodeStage.AntiCheat;
+
+[System.Serializable]
+public class ChallengeDisplayWithCount : ChallengeDisplay {
+	
+	public int Count;
+	
+}

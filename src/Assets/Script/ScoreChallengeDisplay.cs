@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ScoreChallengeDisplay : ChallengeDisplay {
+	
+	public int Score;
+	
+}

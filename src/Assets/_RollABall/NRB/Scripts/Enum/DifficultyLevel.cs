@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public enum DifficultyLevel
+{
+	Easy,
+	Normal,
+	Hard,
+	Missions
+}

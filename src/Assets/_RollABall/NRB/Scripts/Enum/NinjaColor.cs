@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public enum NinjaColor
+{
+	Grey,
+	Blue,
+	Red,
+	White
+}

@@ -1,0 +1,62 @@
+using UnityEngine;
+
+[System.Serializable]
+public class BackGroundManager : MonoBehaviour {
+	public float MovementSpeed;
+	public Transform m_Camera;
+	public Transform m_FullBackground;
+	public float HeightDiffrence;
+
+	protected bool bBackgroundNowVisible;
+	public bool m_XOnly;
+
+	Vector3 BasePosition;
+	Vector3 Base_m_FullBackgroundPosition;
+
+	public BackGroundManager() {
+		MovementSpeed = 0.5f;
+	}
+
+	public virtual void Start() {
+		BasePosition = transform.position;
+		Base_m_FullBackgroundPosition = m_FullBackground.transform.position;
+	}
+
+	public virtual void ResetBGM() {
+		transform.position = BasePosition;
+		m_FullBackground.transform.position = Base_m_FullBackgroundPosition;
+	}
+
+	public virtual void LateUpdate() {
+		MoveBackground();
+		ShiftBackground();
+		MoveInvisibleBackgroundIntoPlace();
+	}
+
+	public virtual void MoveBackground() {
+		var temp_float = m_Camera.position.x;
+		var temp_position = transform.position;
+		temp_position.x = temp_float;
+		transform.position = temp_position;
+		if (!m_XOnly) {
+			var temp_float_2 = (m_Camera.position.y + HeightDiffrence);
+			var temp_position_2 = transform.position;
+			temp_position_2.y = temp_float_2;
+			transform.position = temp_position_2;
+		}
+	}
+
+	public virtual void ShiftBackground() {
+		var temp_float = (m_FullBackground.position.x - GetMovement());
+		var temp_position = m_FullBackground.position;
+		temp_position.x = temp_float;
+		m_FullBackground.position = temp_position;
+	}
+
+	public virtual float GetMovement() {
+		return (Time.deltaTime * MovementSpeed);
+	}
+
+	public virtual void MoveInvisibleBackgroundIntoPlace() {
+	}
+}
