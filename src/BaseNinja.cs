@@ -86,12 +86,12 @@ public class BaseNinja : DTMonoBehaviour {
 	private float AnimationSpeedBeforePause;
 	private float AnimationTimeBeforePause;
 
-	public override void Awake() {
+	public virtual void Awake() {
 		BaseVoiceSound = VoiceAudioSource.volume;
 		m_Renderer = transform.FindChild("Ninja_Body_V01_001").renderer;
 	}
 
-	public override void Start() {
+	public virtual void Start() {
 		AttackRH = ScriptableObject.CreateInstance(typeof(RandomHat)) as RandomHat;
 		Game.Instance.FillRH(AttackRH, AttackVoiceAudio.Length);
 		DeathRH = ScriptableObject.CreateInstance(typeof(RandomHat)) as RandomHat;
@@ -100,45 +100,45 @@ public class BaseNinja : DTMonoBehaviour {
 		Game.Instance.FillRH(KillRH, KillVoiceAudio.Length);
 	}
 
-	public override State GetCurrentState() {return CurrentState;}
+	public virtual State GetCurrentState() {return CurrentState;}
 
-	public override float GetCurrentStateProgress() {return animation[CurrentAnimation].normalizedTime;}
+	public virtual float GetCurrentStateProgress() {return animation[CurrentAnimation].normalizedTime;}
 
-	public override bool IsJumping() {return bIsJumping;}
+	public virtual bool IsJumping() {return bIsJumping;}
 
-	public override void SetIsJumping() {bIsJumping = true;}
+	public virtual void SetIsJumping() {bIsJumping = true;}
 
-	public override void OnTriggerStay(Collider other) {	}
+	public virtual void OnTriggerStay(Collider other) {	}
 
-	public override void MoveForward() {
+	public virtual void MoveForward() {
 		transform.position = new Vector3(transform.position.x + GetMovement(), transform.position.y, transform.position.z);
 	}
 
-	public override void MoveBackward() {
+	public virtual void MoveBackward() {
 		transform.position = new Vector3(transform.position.x - GetMovement(), transform.position.y, transform.position.z);
 	}
 
-	public override void MoveBackwardSlowly() {
+	public virtual void MoveBackwardSlowly() {
 		transform.position = new Vector3(transform.position.x - GetSlowMovement(), transform.position.y, transform.position.z);
 	}
 
-	public override void MoveBackwardVerySlowly() {
+	public virtual void MoveBackwardVerySlowly() {
 		transform.position = new Vector3(transform.position.x - GetSlowMovement()*0.5f, transform.position.y, transform.position.z);
 	}
 
-	public override void MoveForwardSlowly() {
+	public virtual void MoveForwardSlowly() {
 		transform.position = new Vector3(transform.position.x + GetSlowMovement(), transform.position.y, transform.position.z);
 	}
 
-	public override void MoveForwardVerySlowly() {
+	public virtual void MoveForwardVerySlowly() {
 		transform.position = new Vector3(transform.position.x + GetSlowMovement()*0.5f, transform.position.y, transform.position.z);
 	}
 
-	public override void MoveForwardVeryVerySlowly() {
+	public virtual void MoveForwardVeryVerySlowly() {
 		transform.position = new Vector3(transform.position.x + GetSlowMovement()*0.2f, transform.position.y, transform.position.z);
 	}
 
-	public override void MoveY() {
+	public virtual void MoveY() {
 		if((transform.position.y + GetYMovement()) > 0 || GetCurrentState() == State.Dead) {
 			transform.position = new Vector3(transform.position.x, transform.position.y + GetYMovement(), transform.position.z);
 		} else {
@@ -147,22 +147,22 @@ public class BaseNinja : DTMonoBehaviour {
 		}
 	}
 
-	public override void UpdateHeight() {
+	public virtual void UpdateHeight() {
 		Y_Velocity = Y_Velocity - (GRAVITY * Time.deltaTime);
 		MoveY();
 	}
 
-	public override void UpdateForwardJump() {
+	public virtual void UpdateForwardJump() {
 		UpdateHeight();
 	}
 
-	public override float GetYMovement() { return Time.deltaTime * Y_Velocity; }
-	public override float GetZMovement() { return Time.deltaTime * Z_Velocity; }
-	public override float GetX_VelocityMovement() { return Time.deltaTime * X_Velocity; }
-	public override float GetMovement() { return Time.deltaTime * Speed; }
-	public override float GetSlowMovement() { return GetMovement() * SLOW_MULTIPLIER; }
+	public virtual float GetYMovement() { return Time.deltaTime * Y_Velocity; }
+	public virtual float GetZMovement() { return Time.deltaTime * Z_Velocity; }
+	public virtual float GetX_VelocityMovement() { return Time.deltaTime * X_Velocity; }
+	public virtual float GetMovement() { return Time.deltaTime * Speed; }
+	public virtual float GetSlowMovement() { return GetMovement() * SLOW_MULTIPLIER; }
 
-	public override string ChooseAttack(int CurrentIdle) {
+	public virtual string ChooseAttack(int CurrentIdle) {
 		int iRand = Mathf.FloorToInt(UnityEngine.Random.value * 2 + 1);
 		if(iRand % 2 == 0) {
 			return (CurrentIdle != RandomJumpAttacks.length) ? "jumpattack" + CurrentIdle + "to" + (CurrentIdle + 1) : "jumpattack" + CurrentIdle + "to1";
@@ -171,7 +171,7 @@ public class BaseNinja : DTMonoBehaviour {
 		}
 	}
 
-	public override void Stand() {
+	public virtual void Stand() {
 		bIsJumping = false;
 		bIsLanding = false;
 
@@ -183,7 +183,7 @@ public class BaseNinja : DTMonoBehaviour {
 		animation.Play(CurrentAnimation);
 	}
 
-	public override void MenuJump() {
+	public virtual void MenuJump() {
 		CurrentState = State.JumpingInMenu;
 		CurrentAnimation = "Menujump";
 		CurrentAnimationSpeed = 1;
@@ -191,7 +191,7 @@ public class BaseNinja : DTMonoBehaviour {
 		animation.CrossFade(CurrentAnimation, CrossFadeDuration);
 	}
 
-	public override void StartStartingToJump() {
+	public virtual void StartStartingToJump() {
 		Y_Velocity = JUMP_VELOCITY;
 		bIsJumping = true;
 		bIsLanding = false;
@@ -204,7 +204,7 @@ public class BaseNinja : DTMonoBehaviour {
 		animation.CrossFade(CurrentAnimation, 0.2f);
 	}
 
-	public override void StartJumping() {
+	public virtual void StartJumping() {
 		if(GetCurrentState() == State.StartingToJump)	CurrentAnimation = "jumpidle" + CurrentAnimation[CurrentAnimation.Length - 1];
 		else CurrentAnimation = "jumpidle" + UnityEngine.Random.Range(1, 5);
 		CurrentAnimationSpeed = 1;
@@ -214,7 +214,7 @@ public class BaseNinja : DTMonoBehaviour {
 		animation.CrossFade(CurrentAnimation, CrossFadeDuration);
 	}
 
-	public override void StartIdle() {
+	public virtual void StartIdle() {
 		CurrentAnimation = "jumpidle" + CurrentAnimation[CurrentAnimation.Length - 1];
 		CurrentAnimationSpeed = 1;
 		animation.CrossFade(CurrentAnimation, CrossFadeDuration);
@@ -222,7 +222,7 @@ public class BaseNinja : DTMonoBehaviour {
 		m_bInAttack = false;
 	}
 
-	public override void StartAttacking() {
+	public virtual void StartAttacking() {
 		InStandingAttack = false;
 		PlayKillVoiceAudio();
 		CurrentState = State.Attacking;
@@ -235,7 +235,7 @@ public class BaseNinja : DTMonoBehaviour {
 		m_bInAttack = true;
 	}
 
-	public override void StartStandingAttack() {
+	public virtual void StartStandingAttack() {
 		CanSpnawnSpark = InStandingAttack = true;
 
 		PlayAttackVoiceAudio();
@@ -249,7 +249,7 @@ public class BaseNinja : DTMonoBehaviour {
 		m_bInAttack = true;
 	}
 
-	public override void StartFalling() {
+	public virtual void StartFalling() {
 		if(GetCurrentState() == State.JumpingInMenu) {
 
 			int iRand = Mathf.FloorToInt(UnityEngine.Random.value * 5 + 1);
@@ -268,7 +268,7 @@ public class BaseNinja : DTMonoBehaviour {
 
 	}
 
-	public override void StartLanding() {
+	public virtual void StartLanding() {
 		if(GetCurrentState() == State.VerticalyFalling) CurrentState = State.VerticalyLanding;
 		else CurrentState = State.Landing;
 
@@ -279,7 +279,7 @@ public class BaseNinja : DTMonoBehaviour {
 		animation.CrossFade(CurrentAnimation, CrossFadeDuration);
 	}
 
-	public override void StartLandingToRun() { 
+	public virtual void StartLandingToRun() { 
 		if(GetCurrentState() == State.VerticalyLanding) CurrentState = State.VerticalyLandingToRun;
 		else CurrentState = State.LandingToRun;
 		
@@ -290,7 +290,7 @@ public class BaseNinja : DTMonoBehaviour {
 		animation.CrossFade("landingtorun", CrossFadeDuration);
 	}
 
-	public override void StartRunning() {
+	public virtual void StartRunning() {
 		CurrentState = State.Running;
 
 		CurrentAnimation = "run";
@@ -304,30 +304,30 @@ public class BaseNinja : DTMonoBehaviour {
 
 	}
 
-	public override void StartFighting() {
+	public virtual void StartFighting() {
 		CurrentState = State.Fighting;
 		Z_Velocity = 0;
 		Y_Velocity = 0;
 		X_Velocity = 0;
 	}
 
-	public override void StartLastChance() {
+	public virtual void StartLastChance() {
 		CurrentState = State.Fighting;
 		InStandingAttack = false;
 	}
 
-	public override void UpdateDeathVelocity() {
+	public virtual void UpdateDeathVelocity() {
 		UpdateZ_Movement();
 		UpdateX_VelocityMovement();
 		UpdateHeight();
 	}
 
-	public override void UpdateZ_Movement() {
+	public virtual void UpdateZ_Movement() {
 		Z_Velocity -= DRAG;
 		transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z + GetZMovement());
 	}
 
-	public override void UpdateX_VelocityMovement() {
+	public virtual void UpdateX_VelocityMovement() {
 		X_Velocity -= DRAG;
 		if((transform.position.x + GetX_VelocityMovement()) <= 0) {
 			X_Velocity = 0;
@@ -337,7 +337,7 @@ public class BaseNinja : DTMonoBehaviour {
 		}
 	}
 
-	public override void StartHurt() {
+	public virtual void StartHurt() {
 		AwaitingDeath = true;
 		CurrentState = State.Hurt;
 		if(!InStandingAttack) {
@@ -349,7 +349,7 @@ public class BaseNinja : DTMonoBehaviour {
 		}
 	}
 
-	public override void StartMiniHurt() {
+	public virtual void StartMiniHurt() {
 		CurrentState = State.MiniHurt;
 		CurrentAnimation = "jumptakedamage" + CurrentAnimation[CurrentAnimation.Length - 1];
 		CurrentAnimationSpeed = 10;
@@ -357,7 +357,7 @@ public class BaseNinja : DTMonoBehaviour {
 		animation.CrossFade(CurrentAnimation, CrossFadeDuration);
 	}
 
-	public override void StartDying(String Attack, bool bFromSword) {
+	public virtual void StartDying(String Attack, bool bFromSword) {
 		PlayDeathVoiceAudio();
 		m_BloodParticleSystem.Play();
 		CurrentState = State.Dying;
@@ -371,14 +371,14 @@ public class BaseNinja : DTMonoBehaviour {
 		if(bFromSword) PlayHitSFX();
 	}
 
-	public override void PlayDeathVoiceAudio() {
+	public virtual void PlayDeathVoiceAudio() {
 		VoiceAudioSource.Stop();
 		Voice2AudioSource.clip = DeathVoiceAudio[int.Parse(DeathRH.GetRandomValue().ToString())];
 		Voice2AudioSource.volume = Game.Instance.VoiceVolume * BaseVoiceSound;
 		Voice2AudioSource.Play();
 	}
 
-	public override void PlayAttackVoiceAudio() {
+	public virtual void PlayAttackVoiceAudio() {
 		if(VoiceAudioSource.isPlaying)
 			return;
 		VoiceAudioSource.clip = AttackVoiceAudio[int.Parse(AttackRH.GetRandomValue().ToString())];
@@ -386,7 +386,7 @@ public class BaseNinja : DTMonoBehaviour {
 		VoiceAudioSource.Play();
 	}
 
-	public override void PlayKillVoiceAudio() {
+	public virtual void PlayKillVoiceAudio() {
 		if(VoiceAudioSource.isPlaying)
 			return;
 		VoiceAudioSource.clip = KillVoiceAudio[int.Parse(KillRH.GetRandomValue().ToString())];
@@ -394,11 +394,11 @@ public class BaseNinja : DTMonoBehaviour {
 		VoiceAudioSource.Play();
 	}
 
-	public override void Die() {
+	public virtual void Die() {
 		CurrentState = State.Dead;
 	}
 
-	public override void ApplyCorrectHitVelocity(String Attack) {
+	public virtual void ApplyCorrectHitVelocity(String Attack) {
 		X_Velocity = HIT_STRENGHT;
 
 		switch(Attack) {
@@ -448,7 +448,7 @@ public class BaseNinja : DTMonoBehaviour {
 		}
 	}
 
-	public override void Update() {
+	public virtual void Update() {
 		switch(GetCurrentState()) {
 		case State.Running:
 			float currentAnimationNormalizedTime = animation[CurrentAnimation].time / animation[CurrentAnimation].length;
@@ -534,7 +534,7 @@ public class BaseNinja : DTMonoBehaviour {
 		}
 	}
 	
-	public override void UpdateFight() {
+	public virtual void UpdateFight() {
 		
 		if(AwaitingDeath) MoveForwardSlowly();
 		else if(InStandingAttack && animation[CurrentAnimation].time > animation[CurrentAnimation].length) {
@@ -544,12 +544,12 @@ public class BaseNinja : DTMonoBehaviour {
 		
 	}
 
-	public override void PauseInFight() {
+	public virtual void PauseInFight() {
 		StateBeforePause = CurrentState;
 		CurrentState = State.PausedInFight;
 	}
 
-	public override void Pause() {
+	public virtual void Pause() {
 		AnimationTimeBeforePause = animation[CurrentAnimation].time;
 		AnimationSpeedBeforePause = animation[CurrentAnimation].speed;
 		if(CurrentState != State.Fighting) animation[CurrentAnimation].speed = 0;
@@ -557,63 +557,63 @@ public class BaseNinja : DTMonoBehaviour {
 		CurrentState = State.Paused;
 	}
 
-	public override void UnPause() {
+	public virtual void UnPause() {
 		if(StateBeforePause != State.Fighting) animation[CurrentAnimation].time = AnimationTimeBeforePause;
 		animation[CurrentAnimation].speed = AnimationSpeedBeforePause;
 		CurrentState = StateBeforePause;
 	}
 
-	public override void PlayFootStepSFX() {
+	public virtual void PlayFootStepSFX() {
 	}
 
-	public override void PlayLandingSFX() {
+	public virtual void PlayLandingSFX() {
 	}
 
-	public override void PlayJumpSFX() {
+	public virtual void PlayJumpSFX() {
 	}
 
-	public override void PlaySwordSFX() {
+	public virtual void PlaySwordSFX() {
 		SwordAudioSource.clip = SwordSounds[Mathf.FloorToInt(UnityEngine.Random.value * SwordSounds.Length)];
 		SwordAudioSource.volume = Game.Instance.SFXVolume;
 		SwordAudioSource.Play();
 	}
 
-	public override void PlayHitSFX() {
+	public virtual void PlayHitSFX() {
 		BodyAudioSource.clip = HitSounds[Mathf.FloorToInt(UnityEngine.Random.value * HitSounds.Length)];
 		BodyAudioSource.volume = Game.Instance.SFXVolume;
 		BodyAudioSource.Play();
 	}
 
-	public override void SwordHit() {
+	public virtual void SwordHit() {
 		DispatchEvent(KILL_DEAD_CHARACTER_EVENT);
 	}
 
-	public override void BloodSplat() {
+	public virtual void BloodSplat() {
 		if(GetCurrentState() == State.Attacking || InStandingAttack) DispatchEvent(BaseNinja.SWORD_HIT_EVENT);
 	}
 
-	public override void DisableNinjaOnScreen() {
+	public virtual void DisableNinjaOnScreen() {
 		enabled = m_Renderer.enabled = m_Katana.enabled = m_Scabbard.enabled = false;
 	}
 
-	public override void EnableNinjaOnScreen() {
+	public virtual void EnableNinjaOnScreen() {
 		enabled = m_Renderer.enabled = m_Katana.enabled = m_Scabbard.enabled = true;
 	}
 
-	public override void StopBleeding() {
+	public virtual void StopBleeding() {
 		m_BloodParticleSystem.Stop();
 		m_BloodParticleSystem.Clear();
 	}
 
-	public override void SetPauseForMenu() {
+	public virtual void SetPauseForMenu() {
 		StateBeforePause = State.Paused;
 	}
 
-	public override bool IsAttackDone() {
+	public virtual bool IsAttackDone() {
 		return CurrentState == State.Attacking && (!m_bInAttack || animation[CurrentAnimation].time > animation[CurrentAnimation].length);
 	}
 
-	public override bool IsInAttack() {
+	public virtual bool IsInAttack() {
 		return CurrentState == State.Attacking && m_bInAttack;
 	}
 

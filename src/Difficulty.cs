@@ -50,18 +50,18 @@ public class Difficulty : DTMonoBehaviour
     private int CurrentRound = -1;				//current round
     private int[] AttackStrenghts = new int[3];	//counts how often each strength was picked in the current round
 
-    public override int GetCurrentRound()
+    public virtual int GetCurrentRound()
     {
         return CurrentRound;
     }
 
-    public override void IncrementCurrentRound()
+    public virtual void IncrementCurrentRound()
     {			//incrementing the current round. e.g. slider +
         CurrentRound++;
         UpdateRoundValues();
     }
 
-    public override void UpdateRoundValues()
+    public virtual void UpdateRoundValues()
     {			//calculation of the Minimum and MaxAttackCount
         CurrentMinAttackCount = Mathf.Min(BaseMinAttackCount + (CurrentRound * MinAttackCountIncrement), MaxMinAttackCount);
         CurrentMaxAttackCount = Mathf.Min(BaseMaxAttackCount + (CurrentRound * MaxAttackCountIncrement), MaxMaxAttackCount);
@@ -77,7 +77,7 @@ public class Difficulty : DTMonoBehaviour
         MaxEnemiesInARow.CurrentWeight = Mathf.Min(MaxEnemiesInARow.BaseValue + (CurrentRound * MaxEnemiesInARow.Increment), MaxEnemiesInARow.MaxValue);
     }
 
-    public override void ResetAttackStrenghts()
+    public virtual void ResetAttackStrenghts()
     {
         int i = 0;
         int num = AttackStrenghts.Length;
@@ -88,23 +88,23 @@ public class Difficulty : DTMonoBehaviour
         }
     }
 
-    public override float GetFightDuration(int AttackCount)
+    public virtual float GetFightDuration(int AttackCount)
     {	//base duration plus a fixed amount for every additional attack
         return BaseFightDuration + ((AttackCount - 1) * FightDurationPerAttack);
     }
 
-    public override void SetRound(int iRound)
+    public virtual void SetRound(int iRound)
     {	//setter for the current round
         CurrentRound = iRound;
         UpdateRoundValues();
     }
 
-    public override void ResetValues()
+    public virtual void ResetValues()
     {	//resetter
         CurrentRound = -1;
     }
 
-    public override void DecrementDifficulty()
+    public virtual void DecrementDifficulty()
     {	//steps the current round back by one, never below zero
         if (CurrentRound <= 0)
         {
@@ -114,13 +114,13 @@ public class Difficulty : DTMonoBehaviour
         UpdateRoundValues();
     }
 
-    public override int GetAttackCount()
+    public virtual int GetAttackCount()
     {	//random attack count between the rounded min and max AttackCount
         return (int)Random.Range(Mathf.Round(CurrentMinAttackCount), Mathf.Round(CurrentMaxAttackCount));
     }
 
 
-    public override void SetCombatObjectDifficulty(CombatObjectDifficulty COD, CombatObject pCombatObject)
+    public virtual void SetCombatObjectDifficulty(CombatObjectDifficulty COD, CombatObject pCombatObject)
     { //sets the fading behaviour of the combatobject
         switch (COD)
         {
@@ -155,24 +155,24 @@ public class Difficulty : DTMonoBehaviour
         }
     }
 
-    public override int GetCurrentNinjaRoundCount()
+    public virtual int GetCurrentNinjaRoundCount()
     {	//NinjaRounds of the current NinjaColorindex
         return NinjaRoundCountList[NinjaColorIndex];
     }
 
-    public override Texture GetNinjaColor()
+    public virtual Texture GetNinjaColor()
     {	//gets the new NinjaColorIndex, looks up the associated colortextures and returns them.
         NinjaColorIndex = GetWeightedRandomIndex(NinjaColorWeights);
         return NinjaColorsList[NinjaColorIndex];
     }
 
-    public override Texture GetNinjaColor(int iColor)
+    public virtual Texture GetNinjaColor(int iColor)
     {	//sets the ninjacolorindex to the given value and returns the associated texture
         NinjaColorIndex = iColor;
         return NinjaColorsList[iColor];
     }
 
-    public override NinjaColor GetNinjaChallengeManagerColor()
+    public virtual NinjaColor GetNinjaChallengeManagerColor()
     {
         NinjaColor returnColor = new NinjaColor();
         switch (NinjaColorIndex)
@@ -196,24 +196,24 @@ public class Difficulty : DTMonoBehaviour
         return returnColor;
     }
 
-    public override CombatObject GetCombaObjectPrefab()
+    public virtual CombatObject GetCombaObjectPrefab()
     { //returns random combatobject(air/ground)
         return CombatObjectPrefabList[GetWeightedRandomIndex(CombatObjectWeights)];
     }
 
-    public override int GetCombaObjectStrenght()
+    public virtual int GetCombaObjectStrenght()
     { //picks a weighted random strength and counts it for the current round
         int strenghtIndex = GetWeightedRandomIndex(CombatObjectStrenghtWeights);
         AttackStrenghts[strenghtIndex]++;
         return CombatObjectStrenghtList[strenghtIndex];
     }
 
-    public override CombatObjectDifficulty GetCombaObjectDifficulty()
+    public virtual CombatObjectDifficulty GetCombaObjectDifficulty()
     { //picks a weighted random combatobject difficulty
         return ((CombatObjectDifficulty)(GetWeightedRandomIndex(CombatObjectDifficultyWeights)));
     }
 
-    public override int GetBombCount()
+    public virtual int GetBombCount()
     { //Bomb amount calculator
         if (BombWeights.Count != 0)
         {
@@ -224,7 +224,7 @@ public class Difficulty : DTMonoBehaviour
         else { return 0; }
     }
 
-    public override int GetShurikenCount()
+    public virtual int GetShurikenCount()
     { //shuriken amount calculator
         if (ShurikenWeights.Count != 0)
         {
@@ -235,7 +235,7 @@ public class Difficulty : DTMonoBehaviour
         else { return 0; }
     }
 
-    public override int GetWeightedRandomIndex(List<Weight> WeightList)
+    public virtual int GetWeightedRandomIndex(List<Weight> WeightList)
     {
         float totalWeight = 0;
         foreach (Weight ThisWeight in WeightList)
@@ -263,7 +263,7 @@ public class Difficulty : DTMonoBehaviour
         return 0;
     }
 
-    public override void UpdateWeightList(List<Weight> WeightList)
+    public virtual void UpdateWeightList(List<Weight> WeightList)
     {	//Updates all the weights in the List by the amount of the current round
         foreach (Weight ThisWeight in WeightList)
         {
@@ -271,7 +271,7 @@ public class Difficulty : DTMonoBehaviour
         }
     }
 
-    public override int GetEnemiesInARow()
+    public virtual int GetEnemiesInARow()
     {	//random number of enemies in a row between the current min and max weight
         return (int)Mathf.Round(Random.Range(MinEnemiesInARow.CurrentWeight, MaxEnemiesInARow.CurrentWeight));
     }

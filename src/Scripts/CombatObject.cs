@@ -365,6 +365,16 @@ public class CombatObject : MonoBehaviour
 
 	public virtual float OnSwipe (Vector2 V) { return DEFAULT_RETURN_VALUE; }
 
+	public virtual void Start () { }
+
+	protected virtual void SetCorrectAnim (int pHitsNeeded) { }
+
+	public virtual bool IsInSegmentRange (Vector3 vStart, Vector3 vEnd, float fRange) { return false; }
+
+	public virtual float GetAreaDist (Vector2 ClickPosition) { return DEFAULT_RETURN_VALUE; }
+
+	public virtual bool IsInRange (Vector2 ScreenClickPosition) { return false; }
+
 	public virtual int GetSparkCount ()
 	{
 		return Mathf.RoundToInt(1+(1-Score)*4);

@@ -179,6 +179,10 @@ public class ArmorComponant : MonoBehaviour
         BaseHP = HP;
     }
 
+    public virtual void Start()
+    {
+    }
+
     public virtual void OnEnable()
     {
         HP = BaseHP;

@@ -66,13 +66,13 @@ public class Bomb : CombatObject
 		base.Awake();
 	}
 	
-	public override void UpdateMovement()
+	public virtual void UpdateMovement()
 	{
 		transform.position = transform.position.SetX( transform.position.x + XVelocity * Time.deltaTime );
 		transform.position = transform.position.SetY( transform.position.y + YVelocity * Time.deltaTime );
 	}
 	
-	public override void UpdateVelocity()
+	public virtual void UpdateVelocity()
 	{
 		if( XVelocity != 0 )
 		{
@@ -139,7 +139,7 @@ public class Bomb : CombatObject
 		Explode(true);
 	}
 	
-	public override void Explode(bool bCanBackFire)
+	public virtual void Explode(bool bCanBackFire)
 	{	
 		if( m_BombRender.enabled ) 
 		{
@@ -156,7 +156,7 @@ public class Bomb : CombatObject
 		enabled = false;
 	}
 	
-	public override void DeactiveWithoutExplosion()
+	public virtual void DeactiveWithoutExplosion()
 	{
 		if( m_BombRender.enabled ) m_BombRender.enabled = false;
 		
@@ -234,7 +234,7 @@ public class Bomb : CombatObject
 	
 	public override bool SupportsFading () { return false; }
 
-    public override void SetDangling()
+    public virtual void SetDangling()
     {
         m_bDangling = true;
     }

@@ -264,7 +264,7 @@ public class HSConfirmationDiaplay: DTMonoBehaviour
 				
 		}
 		
-		public void OnEvent(DTEvent _event)
+		public override void OnEvent(DTEvent _event)
 		{
 			m_DeathScreen.EventToDispatch=DeathScreenOverEvent;
 			

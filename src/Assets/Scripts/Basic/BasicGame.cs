@@ -9,22 +9,22 @@ using System;
     return m_Instance;
   }
 
-  public override void Awake() {
+  public virtual void Awake() {
     m_Instance = this;
     DontDestroyOnLoad(gameObject);
     Init();
   }
   
-	public override void Start () {
+	public virtual void Start () {
   }
 
-  public override void Init() {
+  public virtual void Init() {
   }
 
-  public override void Update () {
+  public virtual void Update () {
 	}
   
-  public override bool IsSoundOn() {
+  public virtual bool IsSoundOn() {
     return true;
   }
 

@@ -5,9 +5,21 @@ using System;
     public SpriteText mSpriteText;
     public SpriteText mTitleSpriteText;
 
-    public override void Init(string szTitle, string Text) {
+    public virtual void Init(string szTitle, string Text) {
       mSpriteText.Text = Text;
       if (mTitleSpriteText) mTitleSpriteText.Text = szTitle;
+    }
+
+    public virtual void Init() {
+      Init(string.Empty, mSpriteText.Text);
+    }
+
+    public virtual void OK_ButtonClick() {
+      Game.Instance.PlayButtonSound();
+      gameObject.SetActive(false);
+    }
+
+    public virtual void Update() {
     }
 
 }

@@ -96,7 +96,7 @@ public class Shuriken : CombatObject
 		}
 	}
 	
-	public override void CompletePerfectly( object bCanBackFire )
+	public override void CompletePerfectly( bool bCanBackFire )
 	{
 		this.DeflectPerfectly();
 	}
@@ -106,7 +106,7 @@ public class Shuriken : CombatObject
 		this.DeflectPerfectly();
 	}
 	
-	public override void DeflectPerfectly()
+	public virtual void DeflectPerfectly()
 	{
 		ChallengeManager.Instance.AttackWasDestroyed(TypeOfAttack, 
 			HitsNeeded, 
@@ -118,7 +118,7 @@ public class Shuriken : CombatObject
 		this.ShurikenBirthTime = UnityEngine.Time.realtimeSinceStartup;
 	}
 	
-	public override void DeflectPerfectlyToward( bool bUp )
+	public virtual void DeflectPerfectlyToward( bool bUp )
 	{
 		ChallengeManager.Instance.AttackWasDestroyed(TypeOfAttack, 
 			HitsNeeded, 

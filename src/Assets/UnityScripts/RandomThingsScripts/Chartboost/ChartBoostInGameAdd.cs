@@ -7,7 +7,7 @@ using CodeStage.AntiCheat;
 public class ChartBoostInGameAdd : DTMonoBehaviour
 {
 
-	public override void Activate()
+	public virtual void Activate()
 	{
 
 		if (PlayerPrefsObscured.HasKey(Game.AddsRemovedKey))

@@ -31,7 +31,7 @@ public class EnemyNinja : BaseNinja
         base.StartFighting();
     }
 
-    public override void PlayStartCombatVoiceAudio()
+    public virtual void PlayStartCombatVoiceAudio()
     {
         StartCombatVoiceAudioSaid = true;
 

@@ -54,7 +54,7 @@ public class Ninja : BaseNinja
 		m_szAnimBeforeFakeHitByShuriken = string.Empty;
 	}
 
-	public override void Disappear()
+	public virtual void Disappear()
 	{
 		m_BodyRenderer.gameObject.SetActive( false );
 		m_KatanaRenderer.gameObject.SetActive( false );
@@ -70,7 +70,7 @@ public class Ninja : BaseNinja
  			NinjaArmor.LegsArmorComponant.Disappear();
 	}
 	
-	public override void Reappear()
+	public virtual void Reappear()
 	{
 		m_BodyRenderer.gameObject.SetActive( true );
 		m_KatanaRenderer.gameObject.SetActive( true );
@@ -86,7 +86,7 @@ public class Ninja : BaseNinja
  			NinjaArmor.LegsArmorComponant.Reappear();
 	}
 	
-	public override void EquipArmorComponant( ArmorComponant NewArmorComponant, ArmorComponant OldArmorComponant )
+	public virtual void EquipArmorComponant( ArmorComponant NewArmorComponant, ArmorComponant OldArmorComponant )
 	{
 		if(OldArmorComponant)
 			 OldArmorComponant.gameObject.SetActive( false );
@@ -94,7 +94,7 @@ public class Ninja : BaseNinja
 			NewArmorComponant.gameObject.SetActive( true );
 	}
 
-	public override void UpdateArmorAnimation()
+	public virtual void UpdateArmorAnimation()
 	{
 		if(ChestAnimation)
 		{
@@ -224,7 +224,7 @@ public class Ninja : BaseNinja
 	public bool HasNoArmor;
 	private bool m_bAlive;
 	
-	public override void GetHit(){
+	public virtual void GetHit(){
 		if( NinjaArmor.IsAlive())
 		{
 			NinjaArmor.GetHit();
@@ -237,44 +237,44 @@ public class Ninja : BaseNinja
 		}
 	}
 	
-	public override int GetArmorRating(){
+	public virtual int GetArmorRating(){
 		return NinjaArmor.GetArmorRating();
 	}
 	
-	public override void PlayLastChanceVoice()
+	public virtual void PlayLastChanceVoice()
 	{
 		VoiceAudioSource.clip = LastChanceVoiceAudio;
 		VoiceAudioSource.volume = Game.Instance.VoiceVolume * BaseVoiceSound;
 		VoiceAudioSource.Play();
 	}
 
-	public override void PlayHurtVoiceAudio()
+	public virtual void PlayHurtVoiceAudio()
 	{
 		VoiceAudioSource.clip = HurtVoiceAudio[UnityBuiltins.parseInt(HurtRH.GetRandomValue().ToString())];
 		VoiceAudioSource.volume = Game.Instance.VoiceVolume * BaseVoiceSound;
 		VoiceAudioSource.Play();
 	}
 	
-	public override void PlayJumpVoiceAudio()
+	public virtual void PlayJumpVoiceAudio()
 	{
 		VoiceAudioSource.clip = JumpVoiceAudio[UnityBuiltins.parseInt(JumpRH.GetRandomValue().ToString())];
 		VoiceAudioSource.volume = Game.Instance.VoiceVolume * BaseVoiceSound;
 		VoiceAudioSource.Play();
 	}
 
-	public override void ResetNinja(){
+	public virtual void ResetNinja(){
         NinjaArmor.ResetPeices();
         ResetLastChance();
         HasNoArmor = !NinjaArmor.IsAlive();
         m_bAlive = true;
 	}
 
-	public override void DecrementLastChance() {
+	public virtual void DecrementLastChance() {
 		LastChanceCount++;
 		PlayLastChanceParticleEffects();
 		PlayLastChanceVoice();
 	}
-	public override void PlayLastChanceParticleEffects()
+	public virtual void PlayLastChanceParticleEffects()
 	{
 		foreach( ParticleEffect Current in m_LastChanceParticleEffects )
 		{
@@ -282,7 +282,7 @@ public class Ninja : BaseNinja
 		}
 	}
 	
-	public override void StopLastChanceParticleEffects()
+	public virtual void StopLastChanceParticleEffects()
 	{
 		foreach( ParticleEffect Current in m_LastChanceParticleEffects )
 		{
@@ -290,7 +290,7 @@ public class Ninja : BaseNinja
 		}
 	}
 	
-	public override void KillLastChanceParticleEffects()
+	public virtual void KillLastChanceParticleEffects()
 	{
 		foreach( ParticleEffect Current in m_LastChanceParticleEffects )
 		{
@@ -299,7 +299,7 @@ public class Ninja : BaseNinja
 		}
 	}
 	
-	public override void EndFakeHitByShuriken(){
+	public virtual void EndFakeHitByShuriken(){
 		if( m_szAnimBeforeFakeHitByShuriken != string.Empty )
 		{
 			CurrentAnimation = m_szAnimBeforeFakeHitByShuriken;
@@ -342,31 +342,31 @@ public class Ninja : BaseNinja
 		}
  	}
  	
- 	public override void ResetLastChance(){
+ 	public virtual void ResetLastChance(){
         LastChanceCount= 0;
         LastChanceBaseCount = PlayerPrefsObscured.GetInt( LastChanceSkillDisplay.LastChanceCountKey , 0 );
 	}
 
- 	public override void UpdateLastChanceBaseCount() {
+ 	public virtual void UpdateLastChanceBaseCount() {
 		LastChanceBaseCount = PlayerPrefsObscured.GetInt( LastChanceSkillDisplay.LastChanceCountKey , 0 );
 	}
 
- 	public override bool LastChanceAvailable()
+ 	public virtual bool LastChanceAvailable()
  	{
  		return LastChanceCount < LastChanceBaseCount;
  	}
  	
- 	public override int GetNbLastChanceAvailable()
+ 	public virtual int GetNbLastChanceAvailable()
  	{
  		return LastChanceBaseCount - LastChanceCount;
  	}
  	
- 	public override int GetNbBaseLastChanceAvailable()
+ 	public virtual int GetNbBaseLastChanceAvailable()
  	{
  		return LastChanceBaseCount;
  	}
  	
- 	public override bool IsAlive(){
+ 	public virtual bool IsAlive(){
  		bool bRet;
  		
 		bRet = NinjaArmor.IsAlive();
@@ -428,7 +428,7 @@ public class Ninja : BaseNinja
 		MoveForwardSlowly();
 	}
 	
-	public override void SurviveAttack()
+	public virtual void SurviveAttack()
 	{
 		CurrentState = BaseNinja.State.SurvivingAttack;
 		EnemyAttackStart = Time.realtimeSinceStartup;
@@ -463,20 +463,20 @@ public class Ninja : BaseNinja
 		 	DispatchEvent( BaseNinja.JUMP_START_EVENT);
 	}
 	
-	public override void StopMenuJumpDust()
+	public virtual void StopMenuJumpDust()
 	{
 		m_MenuJumpDust.Stop();
 		m_MenuJumpDust.Clear();
 	}
 	
-	public override void PlaySwordImpactSFX()
+	public virtual void PlaySwordImpactSFX()
 	{
 		StepAudioSource.clip = SwordImpactSounds[ Mathf.FloorToInt( Random.value * SwordImpactSounds.Length) ];
 		StepAudioSource.volume = Game.Instance.SFXVolume;
 		StepAudioSource.Play();
 	}
 	
-	public override void PlayShurikenHitSFX()
+	public virtual void PlayShurikenHitSFX()
 	{
 		StepAudioSource.clip = ShurikenHitSounds[ Mathf.FloorToInt( Random.value * ShurikenHitSounds.Length) ];
 		StepAudioSource.volume = Game.Instance.SFXVolume;
