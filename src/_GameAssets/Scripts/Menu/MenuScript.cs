@@ -58,6 +58,22 @@ public partial class MenuScript : DTMonoBehaviour
 		}
 	}
 
+	[Serializable]
+	internal sealed partial class dm : GenericGenerator<WaitForSeconds>
+	{
+		internal MenuScript menu;
+
+		public dm(MenuScript self_)
+		{
+			menu = self_;
+		}
+
+		public override IEnumerator<WaitForSeconds> GetEnumerator()
+		{
+			return new MenuScript.dm.dn(menu);
+		}
+	}
+
 
 	[Serializable]
 	internal sealed class dp : GenericGenerator<WaitForSeconds>
