@@ -107,6 +107,9 @@ namespace UnityEngine
 
 		public static IEnumerable<GameObject> SceneObjects { get { return World.s_Objects.ToArray(); } }
 
+		// The fields Unity serializes on a script type: what Instantiate copies and a scene sets.
+		public static IEnumerable<System.Reflection.FieldInfo> SerializedFields(Type type) { return Cloner.SerializedFields(type); }
+
 		// Marks the object's GameObject tree as a prefab template (out of the scene, never updated).
 		public static T Prefab<T>(T obj) where T : Object
 		{

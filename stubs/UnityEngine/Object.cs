@@ -138,7 +138,7 @@ namespace UnityEngine
 
 		// The fields Unity serializes: public or [SerializeField], not static/readonly/[NonSerialized], declared by
 		// script classes (the UnityEngine base classes are skipped), of a type Unity can serialize.
-		internal void CopySerializedFields(object source, object target, Type type, int depth)
+		internal static IEnumerable<FieldInfo> SerializedFields(Type type)
 		{
 			for (Type t = type; t != null && t != typeof(object) && t.Namespace != "UnityEngine"; t = t.BaseType)
 			{
@@ -146,10 +146,15 @@ namespace UnityEngine
 				{
 					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
 					if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
-					if (!IsSerializable(f.FieldType)) continue;
-					f.SetValue(target, CopyValue(f.GetValue(source), f.FieldType, depth));
+					if (IsSerializable(f.FieldType)) yield return f;
 				}
 			}
+		}
+
+		internal void CopySerializedFields(object source, object target, Type type, int depth)
+		{
+			foreach (FieldInfo f in SerializedFields(type))
+				f.SetValue(target, CopyValue(f.GetValue(source), f.FieldType, depth));
 		}
 
 		object CopyValue(object value, Type type, int depth)
