@@ -1,7 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
-using Example;
 using UnityEngine;
 using Xunit;
 
@@ -12,36 +9,16 @@ namespace NinjaYubi.Tests
 	[Collection("Engine")]
 	public class StartTests : IDisposable
 	{
-		readonly HighScoreServer m_Server = new HighScoreServer();
-		readonly string m_Prefs = Path.Combine(Path.GetTempPath(), "NinjaYubiStartTests-" + Guid.NewGuid().ToString("N"));
-		readonly List<string> m_Log = new List<string>();
-		readonly StringWriter m_Out = new StringWriter();
-		readonly Session m_Session;
-
-		public StartTests()
-		{
-			m_Server.Start();
-			Example.Program.Start(m_Server.Url, m_Prefs, m_Log.Add);
-			m_Session = new Session(m_Out);
-		}
+		readonly GameTestSession m_Game = new GameTestSession();
 
 		public void Dispose()
 		{
-			EngineHost.Reset();
-			m_Server.Dispose();
-			File.Delete(m_Prefs);
+			m_Game.Dispose();
 		}
 
 		string Run(string command)
 		{
-			m_Out.GetStringBuilder().Clear();
-			m_Session.Execute(command);
-			return m_Out.ToString();
-		}
-
-		void NoExceptions()
-		{
-			Assert.DoesNotContain(m_Log, line => line.StartsWith("Exception"));
+			return m_Game.Run(command);
 		}
 
 		[Fact]
@@ -54,7 +31,7 @@ namespace NinjaYubi.Tests
 			Assert.Contains("\"25\"", loading);
 
 			Run("wait 1");
-			Assert.Equal(new[] { "Scene: PreGameLoading", "Scene: ChartboostIntro", "Scene: Game" }, m_Log.FindAll(l => l.StartsWith("Scene: ")));
+			Assert.Equal(new[] { "Scene: PreGameLoading", "Scene: ChartboostIntro", "Scene: Game" }, m_Game.Log.FindAll(l => l.StartsWith("Scene: ")));
 
 			Run("wait 10");
 			string intro = Run("show");
@@ -66,7 +43,7 @@ namespace NinjaYubi.Tests
 			Assert.DoesNotContain("Kogashi", menu);
 			Assert.Contains("object Play Button [UIButton]", menu);
 			Assert.Contains("\"High Scores\"", menu);
-			NoExceptions();
+			m_Game.NoExceptions();
 		}
 
 		[Fact]
@@ -88,7 +65,7 @@ namespace NinjaYubi.Tests
 			string tutorial = Run("show");
 			Assert.Contains("\"How to fight\"", tutorial);
 			Assert.DoesNotContain("Play Button", tutorial);
-			NoExceptions();
+			m_Game.NoExceptions();
 		}
 	}
 }
