@@ -66,6 +66,7 @@ public partial class Game
         bMenuFall = false;
         GameOver = false;
         bHouseMoved = false;
+        m_bEnemySpawned = false;
         m_CO_WasHitWithoutGlyph = false;
         bMenuFall = false;
         NinjasKilledOnlyWithGlyphsCount = 0;

@@ -111,6 +111,7 @@ public class RainManager : MonoBehaviour
 	}
 	public virtual void OnEnable ()
 	{
+		m_bActive = true;
 		LerpAtMax = false;
 		BirthTime = Time.time;
 		RainParticleSystem.Play ();
