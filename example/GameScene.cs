@@ -684,7 +684,10 @@ namespace Example
 
 			// The technique panel slides in over the fight: one button per technique with its cost.
 			GameObject panel = I.Make("Skill Panel", m_Hud, 0, -1);
-			I.Add<Dynamic_UI_Object>(panel);
+			// Placed anew each time it opens (ShowSkillPanel slides it in from there): its middle at the screen's middle.
+			Dynamic_UI_Object place = I.Add<Dynamic_UI_Object>(panel);
+			place.m_HorizontalAllignment = Dynamic_UI_Object.HorizontalAllignment.Right;
+			place.m_HorizontalPadding = Scenes.UIHalfHeight * 800 / 480;
 			g.m_SkillPanel = panel;
 			Button("Techniques Button", panel.transform, 0, -5, "Skill Tree", 5);
 			string[] names = { "Clear1", "Clear2", "Clear3", "AutoPerfect", "OneHitOnly", "AreaSwipe", "Focus", "SkipFight", "KeenEye1", "KeenEye2" };

@@ -174,7 +174,7 @@ namespace Example
 			}
 
 			List<Component> found = new List<Component>();
-			bool inactive = false;
+			List<Component> inactive = new List<Component>();
 			foreach (GameObject go in EngineHost.SceneObjects)
 			{
 				Component c = go.GetComponent(typeName);
@@ -183,11 +183,15 @@ namespace Example
 				if (go.activeInHierarchy)
 					found.Add(c);
 				else
-					inactive = true;
+					inactive.Add(c);
 			}
+			// An EZGUI button calls its script by Invoke, which reaches a script on a switched-off object too (the
+			// run's Menu button calls MenuScript, whose object is off during the run): such one when no live one is there.
+			if (found.Count == 0)
+				found = inactive;
 			if (found.Count == 0)
 			{
-				m_Out.WriteLine("error: no " + (inactive ? "active " : "") + (objectName != null ? objectName + "/" : "") + typeName + " to press");
+				m_Out.WriteLine("error: no " + (objectName != null ? objectName + "/" : "") + typeName + " to press");
 				return;
 			}
 			if (found.Count > 1)

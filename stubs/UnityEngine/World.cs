@@ -21,6 +21,10 @@ namespace UnityEngine
 
 		internal static void Clear()
 		{
+			// The end of play: OnDisable on every enabled script (it ends their subscriptions to static events).
+			foreach (GameObject go in s_Objects.ToArray())
+				foreach (Component c in go.m_Components.ToArray())
+					if (c is MonoBehaviour && !c.m_Destroyed) Disable((MonoBehaviour)c);
 			foreach (GameObject go in s_Objects)
 			{
 				go.m_InWorld = false;
