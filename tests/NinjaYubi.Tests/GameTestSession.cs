@@ -21,6 +21,9 @@ namespace NinjaYubi.Tests
 		public GameTestSession()
 		{
 			Server.Start();
+			// As in a fresh process: the game's static spark pool (each Game.Awake adds its sparks) starts empty.
+			CombatObject.SparkList.Clear();
+			CombatObject.CurrentSpark = 0;
 			Example.Program.Start(Server.Url, Prefs, Log.Add);
 			m_Session = new Session(m_Out);
 		}
@@ -46,6 +49,15 @@ namespace NinjaYubi.Tests
 			Run("wait 2");
 			Run("key escape");
 			Run("wait 1.5");
+		}
+
+		// From the start to a run begun by a button of the Play panel (DifficultyEasyButtonClick, MissionContinueButtonClick...).
+		public void StartRun(string button)
+		{
+			ToMainMenu();
+			Run("press MenuScript.PlayButtonClick");
+			Run("wait 1.5");
+			Run("press MenuScript." + button);
 		}
 
 		// The one live object of that type in the scene.
