@@ -752,6 +752,7 @@ public partial class Game
                 PlayerWonFight = PlayerWonFight && !CurCo.enabled;
             }
         }
+        ChallengeManager.Instance.KillCombatObjectsInAreaUsed(killed);
 
         if (!RoundOver && PlayerWonFight)
         {

@@ -370,6 +370,28 @@ namespace NinjaYubi.Tests
 			m_Game.NoExceptions();
 		}
 
+		// J11 and J18: Target Strike (Clear1) strikes every attack around the tapped spot, and the strike counts for
+		// the challenges of attacks struck with one Target Strike.
+		[Fact]
+		public void TargetStrikeStrikesTheAttackTappedAndCountsForItsChallenge()
+		{
+			PlayerPrefsObscured.SetFloat("ShardCount", 500);
+			PlayerPrefsObscured.SetInt("Target Strike", SkillDisplay.Unlocked);
+			StartRun();
+			Match attack = Attack.Match(WaitFor("object Power Button"));
+			m_Game.Find<ChallengeManager>().m_AreaUsedChallengeDisplays[0].Count = 1; // one attack is enough here
+
+			Run("press GlyphManager.GlyphButtonClick");
+			Run("press GlyphManager.OnClear1");
+			Assert.Equal(450, Sparks);
+			Run("tap " + attack.Groups[2].Value + " " + attack.Groups[3].Value);
+			Run("wait 0.2");
+
+			Assert.DoesNotContain(attack.Value, Run("show"));
+			Assert.Equal(1, PlayerPrefsObscured.GetInt("AreaUsed3Progress"));
+			m_Game.NoExceptions();
+		}
+
 		// J15: Continue plays the saved mission: its goal per ninja colour shows, each kill takes one off its colour,
 		// and meeting every goal moves on to the next mission, saved.
 		[Fact]
