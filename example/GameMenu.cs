@@ -34,14 +34,14 @@ namespace Example
 			m.m_MainMenuInPosition = In;
 			m.m_MainMenuOutPosition = OutLeft;
 			Text("Title", main.transform, 0, 6, "Ninja Yubi", 12, 2.5f);
-			m.m_PlayButton = Button("Play Button", main.transform, -9, 3, "Play").gameObject;
-			m.m_ArmoryButton = Button("Armory Button", main.transform, -9, 1, "Armory").gameObject;
-			m.m_SkillTreeButton = Button("Skill Tree Button", main.transform, -9, -1, "Skill Tree").gameObject;
-			m.m_ShopButton = Button("Shop Button", main.transform, -9, -3, "Shop").gameObject;
-			m.m_ChallengesButton = Button("Challenges Button", main.transform, 9, 3, "Challenges").gameObject;
-			m.m_HighscoresButton = Button("High Scores Button", main.transform, 9, 1, "High Scores").gameObject;
-			m.m_OptionsButton = Button("Options Button", main.transform, 9, -1, "Options").gameObject;
-			m.m_CreditsButton = Button("Credits Button", main.transform, 9, -3, "Credits").gameObject;
+			m.m_PlayButton = Button("Play Button", main.transform, -9, 3, "Play", m.PlayButtonClick).gameObject;
+			m.m_ArmoryButton = Button("Armory Button", main.transform, -9, 1, "Armory", m.ArmoryButtonClick).gameObject;
+			m.m_SkillTreeButton = Button("Skill Tree Button", main.transform, -9, -1, "Skill Tree", m.SkillTreeButtonClick).gameObject;
+			m.m_ShopButton = Button("Shop Button", main.transform, -9, -3, "Shop", m.ShopButtonClick).gameObject;
+			m.m_ChallengesButton = Button("Challenges Button", main.transform, 9, 3, "Challenges", m.ChallengesButtonClick).gameObject;
+			m.m_HighscoresButton = Button("High Scores Button", main.transform, 9, 1, "High Scores", m.HighscoresButtonClick).gameObject;
+			m.m_OptionsButton = Button("Options Button", main.transform, 9, -1, "Options", m.OptionsButtonClick).gameObject;
+			m.m_CreditsButton = Button("Credits Button", main.transform, 9, -3, "Credits", m.CreditsButtonClick).gameObject;
 
 			PlayPanels();
 			ShopPanels();
@@ -56,8 +56,8 @@ namespace Example
 			BackToMenuConfirmationDisplay back = I.Share(I.Add<BackToMenuConfirmationDisplay>(I.Make("Back To Menu Dialog", null, 0, 0, -3, Inspector.UILayer)));
 			Icon("Back To Menu Panel", back.transform, 0, 0, 14, 6);
 			Text("Back To Menu Question", back.transform, 0, 1.2f, "Leave this run?", 10);
-			Button("Back To Menu Yes", back.transform, -3, -1.5f, "Menu", 4);
-			Button("Back To Menu No", back.transform, 3, -1.5f, "Fight on", 4);
+			Button("Back To Menu Yes", back.transform, -3, -1.5f, "Menu", back.MenuButtonClick, 4);
+			Button("Back To Menu No", back.transform, 3, -1.5f, "Fight on", back.GameButtonClick, 4);
 			back.BackToMenuButton = m_Game.MenuButton;
 			m.m_BackToMenuConfirmationDisplay = back;
 		}
@@ -70,22 +70,22 @@ namespace Example
 			m.m_MenuPlayInPosition = In;
 			m.m_MenuPlayOutPosition = OutRight;
 			Text("Play Title", play, 0, 6, "Choose your path", 12, 1.5f);
-			m.m_TutorialButton = Button("Tutorial Button", play, 0, 4, "Tutorial").gameObject;
-			m.m_DifficultyEasyButton = Button("Easy Button", play, -8, 1.5f, "Easy").gameObject;
-			m.m_DifficultyNormalButton = Button("Normal Button", play, -8, -0.5f, "Normal").gameObject;
-			m.m_DifficultyHardButton = Button("Hard Button", play, -8, -2.5f, "Hard").gameObject;
+			m.m_TutorialButton = Button("Tutorial Button", play, 0, 4, "Tutorial", m.TutorialButtonClick).gameObject;
+			m.m_DifficultyEasyButton = Button("Easy Button", play, -8, 1.5f, "Easy", m.DifficultyEasyButtonClick).gameObject;
+			m.m_DifficultyNormalButton = Button("Normal Button", play, -8, -0.5f, "Normal", m.DifficultyNormalButtonClick).gameObject;
+			m.m_DifficultyHardButton = Button("Hard Button", play, -8, -2.5f, "Hard", m.DifficultyHardButtonClick).gameObject;
 			m.m_MissionMenuLabel = Text("Mission Label", play, 8, 1.5f, "Mission 1", 6);
-			m.m_MissionContinueButton = Button("Continue Button", play, 8, -0.5f, "Continue").gameObject;
-			m.m_MissionRestartButton = Button("Restart Button", play, 8, -2.5f, "Restart").gameObject;
-			m.m_DifficultyBackButton = Button("Play Back Button", play, 0, -6, "Back").gameObject;
+			m.m_MissionContinueButton = Button("Continue Button", play, 8, -0.5f, "Continue", m.MissionContinueButtonClick).gameObject;
+			m.m_MissionRestartButton = Button("Restart Button", play, 8, -2.5f, "Restart", m.MissionRestartButtonClick).gameObject;
+			m.m_DifficultyBackButton = Button("Play Back Button", play, 0, -6, "Back", m.DifficultyBackButtonClick).gameObject;
 
 			Transform confirm = Panel("Restart Confirmation", OutRight).transform;
 			m.m_MenuConfirmation = confirm.gameObject;
 			m.m_MenuConfirmationInPosition = In;
 			m.m_MenuConfirmationOutPosition = OutRight;
 			Text("Restart Question", confirm, 0, 2, "Start the missions again from Mission 1?", 20, 1.5f);
-			m.m_ConfirmationYesButton = Button("Restart Yes Button", confirm, -4, -2, "Yes").gameObject;
-			m.m_ConfirmationNoButton = Button("Restart No Button", confirm, 4, -2, "No").gameObject;
+			m.m_ConfirmationYesButton = Button("Restart Yes Button", confirm, -4, -2, "Yes", m.ConfirmationYesButtonClick).gameObject;
+			m.m_ConfirmationNoButton = Button("Restart No Button", confirm, 4, -2, "No", m.ConfirmationNoButtonClick).gameObject;
 
 			Transform credits = Panel("Credits", OutRight).transform;
 			m.m_MenuCredits = credits.gameObject;
@@ -93,15 +93,15 @@ namespace Example
 			m.m_MenuCreditsOutPosition = OutRight;
 			Text("Credits Title", credits, 0, 5, "Ninja Yubi", 12, 2);
 			Text("Credits Text", credits, 0, 1, "Version " + Game.VersionNumber + "\nThank you for playing!", 16, 3);
-			m.m_CreditsBackButton = Button("Credits Back Button", credits, 0, -6, "Back").gameObject;
+			m.m_CreditsBackButton = Button("Credits Back Button", credits, 0, -6, "Back", m.CreditsBackButtonClick).gameObject;
 
 			// Who shows the rate panel is not in the game's code; it stays off.
 			GameObject rate = Panel("Rate Panel", In);
 			rate.SetActive(false);
 			Text("Rate Question", rate.transform, 0, 2, "Enjoying Ninja Yubi? Rate it!", 16, 1.5f);
 			m.m_RatePanel = rate;
-			m.m_RateYesButton = Button("Rate Yes Button", rate.transform, -4, -2, "Rate").gameObject;
-			m.m_RateNoButton = Button("Rate No Button", rate.transform, 4, -2, "No thanks").gameObject;
+			m.m_RateYesButton = Button("Rate Yes Button", rate.transform, -4, -2, "Rate", m.RateYesButtonClick).gameObject;
+			m.m_RateNoButton = Button("Rate No Button", rate.transform, 4, -2, "No thanks", m.RateNoButtonClick).gameObject;
 		}
 
 		void ShopPanels()
@@ -114,14 +114,14 @@ namespace Example
 			Text("Shop Title", shop, 0, 6.5f, "Shop", 8, 1.5f);
 			Icon("Shop Spark Icon", shop, -1.5f, 5);
 			m.m_ShopSparks = Text("Shop Sparks", shop, 1, 5, "0", 4);
-			m.m_ShopDailyRewardButton = Button("Daily Reward Button", shop, -7, 2.5f, "Daily reward", 6);
-			m.m_ShopFreeSparksButton = Button("Free Sparks Button", shop, 7, 2.5f, "Free sparks", 6).gameObject;
-			m.m_ShopBundle1Button = Button("Boost Bundle Button", shop, -8, -0.5f, "Boost bundle", 6).gameObject;
-			m.m_ShopBundle2Button = Button("Awesome Bundle Button", shop, 0, -0.5f, "Awesome bundle", 6).gameObject;
-			m.m_ShopBundle3Button = Button("Epic Bundle Button", shop, 8, -0.5f, "Epic bundle", 6).gameObject;
+			m.m_ShopDailyRewardButton = Button("Daily Reward Button", shop, -7, 2.5f, "Daily reward", m.ShopDailyRewardButtonClick, 6);
+			m.m_ShopFreeSparksButton = Button("Free Sparks Button", shop, 7, 2.5f, "Free sparks", m.ShopFreeSparksButtonClick, 6).gameObject;
+			m.m_ShopBundle1Button = Button("Boost Bundle Button", shop, -8, -0.5f, "Boost bundle", m.ShopBundle1ButtonClick, 6).gameObject;
+			m.m_ShopBundle2Button = Button("Awesome Bundle Button", shop, 0, -0.5f, "Awesome bundle", m.ShopBundle2ButtonClick, 6).gameObject;
+			m.m_ShopBundle3Button = Button("Epic Bundle Button", shop, 8, -0.5f, "Epic bundle", m.ShopBundle3ButtonClick, 6).gameObject;
 			m.m_ServerMessage = Text("Server Message", shop, 0, -3, "", 16);
 			m.m_ServerMessageLoadIcon = Icon("Server Load Icon", shop, 0, -4.2f).gameObject;
-			m.m_ShopBackButton = Button("Shop Back Button", shop, 0, -6.5f, "Back").gameObject;
+			m.m_ShopBackButton = Button("Shop Back Button", shop, 0, -6.5f, "Back", m.ShopBackButtonClick).gameObject;
 			m.m_iBoostBundleSparks = 5000;
 			m.m_iAwesomeBundleSparks = 15000;
 			m.m_iEpicBundleSparks = 40000;
@@ -138,9 +138,9 @@ namespace Example
 			m.m_TapjoyLoadIcon = Icon("Tapjoy Load Icon", tapjoy, 0, 0.5f).gameObject;
 			m.m_TapjoySpark = Icon("Tapjoy Spark", tapjoy, -1.2f, 0.5f).gameObject;
 			m.m_TapjoyReward = Text("Tapjoy Reward", tapjoy, 1, 0.5f, "", 3);
-			m.m_TapjoyRetryButton = Button("Tapjoy Retry Button", tapjoy, -7, -3, "Retry");
-			m.m_TapjoyShowOfferWallButton = Button("Tapjoy Offers Button", tapjoy, 0, -3, "Offers");
-			m.m_TapjoyBackButton = Button("Tapjoy Back Button", tapjoy, 7, -3, "Back");
+			m.m_TapjoyRetryButton = Button("Tapjoy Retry Button", tapjoy, -7, -3, "Retry", m.TapjoyRetryButtonClick);
+			m.m_TapjoyShowOfferWallButton = Button("Tapjoy Offers Button", tapjoy, 0, -3, "Offers", m.TapjoyShowOfferWallButtonClick);
+			m.m_TapjoyBackButton = Button("Tapjoy Back Button", tapjoy, 7, -3, "Back", m.TapjoyBackButtonClick);
 		}
 
 		// Armory (J16): per slot, no armor (value 0, nothing on the ninja) and three pieces of growing value and cost.
@@ -168,7 +168,9 @@ namespace Example
 				Text(slots[s] + " Label", armory, -12.2f, 4 - s * 2.6f, slots[s], 2);
 				for (int value = 0; value < 4; value++)
 				{
-					ArmoringDisplay d = I.Add<ArmoringDisplay>(Icon(slots[s] + " " + value, armory, -9.5f + value * 3, 4 - s * 2.6f, 2.4f, 1.6f).gameObject);
+					UIButton button = I.Sprite<UIButton>(slots[s] + " " + value, armory, -9.5f + value * 3, 4 - s * 2.6f, 2.4f, 1.6f);
+					ArmoringDisplay d = I.Add<ArmoringDisplay>(button.gameObject);
+					I.Calls(button, d.Onclick);
 					d.PeiceKey = slots[s];
 					d.ArmorValue = value;
 					d.mName = names[s][value];
@@ -189,15 +191,15 @@ namespace Example
 			details.m_ArmorRatingTitleDisplay = Text("Armor Rating Title", details.transform, -1.5f, 1, "Rating", 4);
 			details.m_ArmorRatingDisplay = Text("Armor Rating", details.transform, 1.5f, 1, "0", 2);
 			details.m_ArmorRatingIcon = Icon("Armor Rating Icon", details.transform, 3, 1);
-			UIButton equip = Button("Equip Button", details.transform, 0, -1.5f, "Equip");
+			UIButton equip = Button("Equip Button", details.transform, 0, -1.5f, "Equip", details.EquipButtonClick);
 			details.m_EquipButton = equip.gameObject;
 			details.m_EquipButtonText = Label(equip);
 			details.SelectedArmoringDisplayMarker = Icon("Selected Armor Marker", armory, 0, 0, 2.8f, 2).transform;
 			m.m_ArmorDetailsDisplay = details;
 			Text("Total Armor Label", armory, 5, -4, "Armor rating", 5);
 			m.m_TotalArmorRatingDisplay = Text("Total Armor Rating", armory, 9, -4, "0", 2);
-			m.m_ShopArmoryButton = Button("Armory Shop Button", armory, 7, -6.5f, "Shop").gameObject;
-			m.m_ArmoryBackButton = Button("Armory Back Button", armory, -7, -6.5f, "Back").gameObject;
+			m.m_ShopArmoryButton = Button("Armory Shop Button", armory, 7, -6.5f, "Shop", m.ShopArmoryButtonClick).gameObject;
+			m.m_ArmoryBackButton = Button("Armory Back Button", armory, -7, -6.5f, "Back", m.ArmoryBackButtonClick).gameObject;
 		}
 
 		// Skill tree (J17): the ten techniques and the passive skills; the name shown is the skill's key.
@@ -238,7 +240,7 @@ namespace Example
 			description.ActivationCostLabelText = Text("Activation Label", description.transform, -2, 0, "Activation", 4);
 			description.ActivationCostText = Text("Activation Cost", description.transform, 1.2f, 0, "0", 2);
 			description.ActivationSparks = Icon("Activation Sparks", description.transform, 2.8f, 0).gameObject;
-			description.BuyButton = Button("Unlock Button", description.transform, 0, -1.6f, "Unlock").transform;
+			description.BuyButton = Button("Unlock Button", description.transform, 0, -1.6f, "Unlock", description.BuyButtonClick).transform;
 			m_Game.m_SkillDescriptionDisplay = description;
 			m_Game.SelectedSkillMarker = Icon("Selected Skill Marker", tree, 0, 0, 2.4f, 2.4f).transform;
 
@@ -251,20 +253,22 @@ namespace Example
 			foreach (SkillDisplay node in nodes)
 			{
 				ListItemSkillDisplay item = I.Add<ListItemSkillDisplay>(I.Make("Unlocked " + node.Key, powers.transform));
-				item.m_UIListItem = I.Add<UIListItem>(item.gameObject);
+				item.m_UIListItem = I.Calls(I.Add<UIListItem>(item.gameObject), node.Onclick);
 				I.Size(item.m_UIListItem, 10, 0.7f);
 				Text("Unlocked " + node.Key + " Name", item.transform, 0, 0, node.Key, 8, 0.6f);
 				item.LinkedDisplay = node;
 				powers.ListItemSkillDisplayList.Add(item);
 			}
 			m.m_PowerList = powers;
-			m.m_ShopSkillTreeButton = Button("Skill Tree Shop Button", tree, 10, -6.8f, "Shop", 3).gameObject;
-			m.m_SkillTreeBackButton = Button("Skill Tree Back Button", tree, 5, -6.8f, "Back", 3).gameObject;
+			m.m_ShopSkillTreeButton = Button("Skill Tree Shop Button", tree, 10, -6.8f, "Shop", m.ShopSkillTreeButtonClick, 3).gameObject;
+			m.m_SkillTreeBackButton = Button("Skill Tree Back Button", tree, 5, -6.8f, "Back", m.SkillTreeBackButtonClick, 3).gameObject;
 		}
 
 		T SkillNode<T>(Transform tree, float x, float y, string key, int activationCost, string unlockCost, string description, int frame) where T : SkillDisplay
 		{
-			T node = I.Add<T>(Icon(key, tree, x, y, 2, 1.8f).gameObject);
+			UIButton button = I.Sprite<UIButton>(key, tree, x, y, 2, 1.8f);
+			T node = I.Add<T>(button.gameObject);
+			I.Calls(button, node.Onclick);
 			node.Key = key;
 			node.ActivationCost = activationCost;
 			node.Description = description;
@@ -345,7 +349,7 @@ namespace Example
 			cm.m_ChallengeScrollList.viewableArea = new Vector2(22, 9.5f);
 			Transform rows = I.Make("Challenge Rows", cm.transform).transform;
 			cm.m_UIListItemContainer = I.Add<UIListItemContainer>(rows.gameObject);
-			cm.ExitButton = Button("Challenges Back Button", cm.transform, 0, -7.2f, "Back").transform;
+			cm.ExitButton = Button("Challenges Back Button", cm.transform, 0, -7.2f, "Back", m.ChallengesBackButtonClick).transform;
 
 			foreach (object[] c in Challenges)
 			{
@@ -413,7 +417,7 @@ namespace Example
 
 			// The time span picker: a drop-down of three buttons, the chosen one shown on top.
 			DDL picker = I.Add<DDL>(I.Make("Time Span", board.transform, 7, 5.2f));
-			picker.DDL_Button = Button("Time Span Button", picker.transform, 0, 0, null, 5, 1);
+			picker.DDL_Button = Button("Time Span Button", picker.transform, 0, 0, null, picker.DDL_ButtonOnclick, 5, 1);
 			picker.m_BG = Icon("Time Span Panel", picker.transform, 0, -2.3f, 5, 3.6f).gameObject;
 			string[] spans = { "All time", "This week", "Today" };
 			string[] names = { "AllTime", "Week", "Day" };
@@ -421,14 +425,16 @@ namespace Example
 			picker.TopItems = new List<UIButton>();
 			for (int i = 0; i < spans.Length; i++)
 			{
-				UIButton button = Button("TimeSpan" + names[i], picker.transform, 0, -1.2f - i * 1.1f, spans[i], 5, 1);
+				UIButton button = I.Sprite<UIButton>("TimeSpan" + names[i], picker.transform, 0, -1.2f - i * 1.1f, 5, 1);
+				Text("TimeSpan" + names[i] + " label", button.transform, 0, 0, spans[i], 5, 0.8f);
 				TimeSpanPicker span = I.Add<TimeSpanPicker>(button.gameObject);
+				I.Calls(button, span.Onclick);
 				span.m_TimeSpan = i;
 				span.m_HSDisplay = board;
 				picker.Items.Add(button);
-				picker.TopItems.Add(Button("Shown" + names[i], picker.transform, 0, 0, spans[i], 5, 1));
+				picker.TopItems.Add(Button("Shown" + names[i], picker.transform, 0, 0, spans[i], picker.DDL_ButtonOnclick, 5, 1));
 			}
-			m.m_HighscoresBackButton = Button("High Scores Back Button", board.transform, 0, -7, "Back").gameObject;
+			m.m_HighscoresBackButton = Button("High Scores Back Button", board.transform, 0, -7, "Back", m.HighscoresBackButtonClick).gameObject;
 		}
 
 		// Options (J21): three volume sliders.
@@ -441,15 +447,15 @@ namespace Example
 			m.m_OptionsOutPosition = OutRight;
 			options.m_TopScroll = Icon("Options Top Roll", options.transform, 0, 6.5f, 22, 1.2f).gameObject;
 			Text("Options Title", options.transform, 0, 5.2f, "Options", 8, 1.2f);
-			options.MusicVolumeSlider = Slider(options.transform, "Music", 3);
-			options.SFXVolumeSlider = Slider(options.transform, "Sound effects", 1);
-			options.VoiceVolumeSlider = Slider(options.transform, "Voices", -1);
-			options.m_TestSoundButton = Button("Test Sound Button", options.transform, 10, 1, "Test", 2.5f).gameObject;
-			options.m_TestVoiceButton = Button("Test Voice Button", options.transform, 10, -1, "Test", 2.5f).gameObject;
-			options.m_DefaultButton = Button("Default Button", options.transform, 0, -3.5f, "Default").gameObject;
+			options.MusicVolumeSlider = I.Calls(Slider(options.transform, "Music", 3), options.UpdateMusicVolume);
+			options.SFXVolumeSlider = I.Calls(Slider(options.transform, "Sound effects", 1), options.UpdateSFXVolume);
+			options.VoiceVolumeSlider = I.Calls(Slider(options.transform, "Voices", -1), options.UpdateVoiceVolume);
+			options.m_TestSoundButton = Button("Test Sound Button", options.transform, 10, 1, "Test", options.TestSFX, 2.5f).gameObject;
+			options.m_TestVoiceButton = Button("Test Voice Button", options.transform, 10, -1, "Test", options.TestVoice, 2.5f).gameObject;
+			options.m_DefaultButton = Button("Default Button", options.transform, 0, -3.5f, "Default", options.ResetToDefault).gameObject;
 			options.SFXTestAudioSource = Source("Test Audio", options.transform);
-			m.m_OptionsConfirmButton = Button("Options OK Button", options.transform, -5, -6, "OK").gameObject;
-			m.m_OptionsCancelButton = Button("Options Cancel Button", options.transform, 5, -6, "Cancel").gameObject;
+			m.m_OptionsConfirmButton = Button("Options OK Button", options.transform, -5, -6, "OK", m.OptionsConfirmButtonClick).gameObject;
+			m.m_OptionsCancelButton = Button("Options Cancel Button", options.transform, 5, -6, "Cancel", m.OptionsCancelButtonClick).gameObject;
 		}
 
 		UISlider Slider(Transform parent, string label, float y)
@@ -503,8 +509,8 @@ namespace Example
 			tutorial.m_HardPoke = Icon("Fading Poke", hard, 6, 0, 1.6f, 1.6f).gameObject;
 
 			tutorial.m_PanelOther = Page(t, "Other Page", "Spend your sparks on techniques, armor and skills.").gameObject;
-			tutorial.m_NextButton = Button("Tutorial Next Button", t, 6, -6, "Next").gameObject;
-			m.m_TutorialBackButton = Button("Tutorial Back Button", t, -6, -6, "Back").gameObject;
+			tutorial.m_NextButton = Button("Tutorial Next Button", t, 6, -6, "Next", tutorial.OnNext).gameObject;
+			m.m_TutorialBackButton = Button("Tutorial Back Button", t, -6, -6, "Back", m.TutorialBackButtonClick).gameObject;
 		}
 
 		Transform Page(Transform tutorial, string name, string text)

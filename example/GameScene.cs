@@ -2,6 +2,7 @@
 // the inspector values are the ones a job needs (difficulty, glyphs, armor, challenges, missions, volumes, clips
 // with their lengths and events, the high-score server's URL). The world (roofs, ninjas, backgrounds) is seen by
 // the perspective camera on layer 0; the interface and the fight's attack symbols by the UI camera on layer 8.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -78,9 +79,9 @@ namespace Example
 			return I.Text(name, parent, x, y, text, width, height);
 		}
 
-		UIButton Button(string name, Transform parent, float x, float y, string label, float width = 4, float height = 1.2f)
+		UIButton Button(string name, Transform parent, float x, float y, string label, Delegate click, float width = 4, float height = 1.2f)
 		{
-			return I.Button(name, parent, x, y, label, width, height);
+			return I.Button(name, parent, x, y, label, click, width, height);
 		}
 
 		FadeOutDisplay Fade(string name, Transform parent, float x, float y, string text, float width = 6)
@@ -538,7 +539,7 @@ namespace Example
 			m_Game.KillsDisplay = kills;
 			m_Game.UI_ShardPosition = sparkIcon.transform;
 			// The run's menu button (the same button for Game, MenuScript and the back-to-menu dialog).
-			m_Game.MenuButton = Button("Menu Button", top, 0, 0, "Menu", 3);
+			m_Game.MenuButton = Button("Menu Button", top, 0, 0, "Menu", m_Menu.BackToMenuButtonClick, 3);
 			m_Menu.BackToMenuButton = m_Game.MenuButton;
 			m_Menu.SparkDisplay = sparkIcon.transform;
 			m_Menu.SparkCountDisplay = sparkCount.transform;
@@ -573,9 +574,9 @@ namespace Example
 			m_Game.LastChanceBarPulse = I.Add<Pulse>(m_Game.LastChanceBar.gameObject);
 			m_Game.LastChanceBarPulse.m_bAutoPulse = false;
 			m_Game.EnemyLastChanceBar = I.Sprite<UIProgressBar>("Enemy Last Chance Bar", m_Hud, 6, 3, 8, 0.8f);
-			m_Game.m_LastChance1Button = Button("Last Chance 1", m_Hud, 0, -3, "Strike!", 5, 2).gameObject;
-			m_Game.m_LastChance2Button = Button("Last Chance 2", m_Hud, 0, -3, "Strike!", 5, 2).gameObject;
-			m_Game.m_LastChance3Button = Button("Last Chance 3", m_Hud, 0, -3, "Strike!", 5, 2).gameObject;
+			m_Game.m_LastChance1Button = Button("Last Chance 1", m_Hud, 0, -3, "Strike!", m_Game.LastChanceButtonClick, 5, 2).gameObject;
+			m_Game.m_LastChance2Button = Button("Last Chance 2", m_Hud, 0, -3, "Strike!", m_Game.LastChanceButtonClick, 5, 2).gameObject;
+			m_Game.m_LastChance3Button = Button("Last Chance 3", m_Hud, 0, -3, "Strike!", m_Game.LastChanceButtonClick, 5, 2).gameObject;
 			m_Game.m_LastChanceEffect = Icon("Last Chance Effect", m_Hud, 0, 0, 10, 6).gameObject;
 			m_Game.m_LastChanceHint = Text("Last Chance Hint", m_Hud, 0, -5, "Tap as fast as you can!", 12).gameObject;
 			m_Game.m_ClearTechniqueTapNotice = Text("Target Strike Notice", m_Hud, 0, 4.5f, "Tap where to strike!", 12).gameObject;
@@ -650,7 +651,7 @@ namespace Example
 			m_Glyphs = I.Share(I.Add<GlyphManager>(I.Make("Glyph Manager", m_Hud)));
 			GlyphManager g = m_Glyphs;
 			// The power button (bottom right): the fight's touches count only above its top edge.
-			g.GlyphButton = Button("Power Button", m_Hud, 11.5f, -6.5f, "Power", 2.4f, 2.4f);
+			g.GlyphButton = Button("Power Button", m_Hud, 11.5f, -6.5f, "Power", g.GlyphButtonClick, 2.4f, 2.4f);
 			m_Game.PowerButton = g.GlyphButton;
 			g.SFXAudioSource = Source("Glyph SFX", g.transform);
 			g.m_NinjaVoice = Source("Glyph Voice", g.transform);
@@ -689,11 +690,12 @@ namespace Example
 			place.m_HorizontalAllignment = Dynamic_UI_Object.HorizontalAllignment.Right;
 			place.m_HorizontalPadding = Scenes.UIHalfHeight * 800 / 480;
 			g.m_SkillPanel = panel;
-			Button("Techniques Button", panel.transform, 0, -5, "Skill Tree", 5);
+			Button("Techniques Button", panel.transform, 0, -5, "Skill Tree", g.TechniquesButtonClick, 5);
 			string[] names = { "Clear1", "Clear2", "Clear3", "AutoPerfect", "OneHitOnly", "AreaSwipe", "Focus", "SkipFight", "KeenEye1", "KeenEye2" };
 			for (int i = 0; i < names.Length; i++)
 			{
-				UIButton button = Button("Skill Button " + names[i], panel.transform, -10 + (i % 5) * 5, 1.8f - (i / 5) * 3.4f, Techniques[i][1], 4.4f, 2);
+				UIButton button = Button("Skill Button " + names[i], panel.transform, -10 + (i % 5) * 5, 1.8f - (i / 5) * 3.4f, Techniques[i][1],
+					Delegate.CreateDelegate(typeof(Action), g, "On" + names[i]), 4.4f, 2);
 				SpriteText cost = Text("Skill Cost " + names[i], button.transform, 0, -1.5f, "0", 3);
 				typeof(GlyphManager).GetField("m_SkillButton" + names[i]).SetValue(g, button);
 				typeof(GlyphManager).GetField("m_SkillButtonText" + names[i]).SetValue(g, cost);
@@ -755,7 +757,7 @@ namespace Example
 			m_Game.m_CinematicScrollPointIntro = Point("Scroll Point Intro", null, 0, 0.5f);
 			m_Game.m_CinematicScrollPointEnding = Point("Scroll Point Ending", null, 0, 0.5f);
 			// On from the start: StartIntro never switches it on, and the Back key skips only while it is on.
-			m_Game.m_SkipButton = Button("Skip Button", m_Hud, 11, -7, "Skip", 3).gameObject;
+			m_Game.m_SkipButton = Button("Skip Button", m_Hud, 11, -7, "Skip", m_Game.OnSkipCinematic, 3).gameObject;
 
 			m_Game.m_BlackScreen = FadeScreen("Black Screen");
 		}
@@ -830,22 +832,22 @@ namespace Example
 			hs.m_NewBestScore = Text("New Best Score", visible, 7, 4, "New best!", 4).gameObject;
 			Text("Name Label", visible, -6, 1.5f, "Your name", 5);
 			hs.m_NameText = I.Sprite<UITextField>("Name Field", visible, 1, 1.5f, 8, 1.2f);
-			hs.m_PostButton = Button("Post Button", visible, -4, -0.5f, "Post score").gameObject;
+			hs.m_PostButton = Button("Post Button", visible, -4, -0.5f, "Post score", hs.ConfirmClick).gameObject;
 			hs.m_PostMessage = Text("Posted Message", visible, -4, -0.5f, "Score posted!", 5).gameObject;
-			hs.m_ContinueButton = Button("Continue Button", visible, 4, -0.5f, "Continue").gameObject;
-			hs.m_PostFacebookButton = Button("Post Facebook Button", visible, -4, -2.5f, "Facebook", 3.5f).gameObject;
-			hs.m_PostTwitterButton = Button("Post Twitter Button", visible, 0, -2.5f, "Twitter", 3.5f).gameObject;
+			hs.m_ContinueButton = Button("Continue Button", visible, 4, -0.5f, "Continue", hs.CancelClick).gameObject;
+			hs.m_PostFacebookButton = Button("Post Facebook Button", visible, -4, -2.5f, "Facebook", hs.OnPostFacebook, 3.5f).gameObject;
+			hs.m_PostTwitterButton = Button("Post Twitter Button", visible, 0, -2.5f, "Twitter", hs.OnPostTwitter, 3.5f).gameObject;
 			hs.m_LikeLabel = Text("Like Label", visible, -6, -4.3f, "Spread the word:", 6);
-			hs.m_LikeFacebookButton = Button("Like Facebook Button", visible, -1, -4.3f, "Like", 3);
+			hs.m_LikeFacebookButton = Button("Like Facebook Button", visible, -1, -4.3f, "Like", hs.OnLikeFacebook, 3);
 			hs.m_LikeFacebookReward = Text("Like Facebook Reward", visible, -1, -5.4f, "2500", 3);
-			hs.m_LikeTwitterButton = Button("Like Twitter Button", visible, 3, -4.3f, "Tweet", 3);
+			hs.m_LikeTwitterButton = Button("Like Twitter Button", visible, 3, -4.3f, "Tweet", hs.OnLikeTwitter, 3);
 			hs.m_LikeTwitterReward = Text("Like Twitter Reward", visible, 3, -5.4f, "2500", 3);
-			hs.m_LogoutFacebookButton = Button("Logout Facebook Button", visible, 7, -2.5f, "Log out", 3).gameObject;
-			hs.m_LogoutTwitterButton = Button("Logout Twitter Button", visible, 7, -4.3f, "Log out", 3).gameObject;
+			hs.m_LogoutFacebookButton = Button("Logout Facebook Button", visible, 7, -2.5f, "Log out", hs.OnLogoutFacebook, 3).gameObject;
+			hs.m_LogoutTwitterButton = Button("Logout Twitter Button", visible, 7, -4.3f, "Log out", hs.OnLogoutTwitter, 3).gameObject;
 			GameObject box = Icon("Message Box", hs.transform, 0, 0, 16, 6).gameObject;
 			hs.m_MessageBox = box;
 			hs.m_MessageBoxText = Text("Message", box.transform, 0, 1, "", 14, 2);
-			hs.m_MessageBoxButton = Button("Message OK Button", box.transform, 0, -1.8f, "OK", 3).gameObject;
+			hs.m_MessageBoxButton = Button("Message OK Button", box.transform, 0, -1.8f, "OK", hs.OnCloseMessage, 3).gameObject;
 			hs.m_MessageBoxLoadIcon = Icon("Message Load Icon", box.transform, 0, -1.8f).gameObject;
 			hs.m_DeathScreen = FadeScreen("Fade Screen");
 			GameObject ad = I.Make("In-Game Ad", null, 0, 0, 0, Inspector.UILayer);

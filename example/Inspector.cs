@@ -101,13 +101,21 @@ namespace Example
 			return s;
 		}
 
-		// A button with its label as a child text.
-		public UIButton Button(string name, Transform parent, float x, float y, string label, float width = 4, float height = 1.2f)
+		// A button with its label as a child text, calling click.
+		public UIButton Button(string name, Transform parent, float x, float y, string label, Delegate click, float width = 4, float height = 1.2f)
 		{
-			UIButton b = Sprite<UIButton>(name, parent, x, y, width, height);
+			UIButton b = Calls(Sprite<UIButton>(name, parent, x, y, width, height), click);
 			if (label != null)
 				Text(name + " label", b.transform, 0, 0, label, width, height * 0.8f);
 			return b;
+		}
+
+		// A control's wiring (EZGUI's scriptWithMethodToInvoke and methodToInvoke): the method's script and its name.
+		public T Calls<T>(T control, Delegate method) where T : AutoSpriteControlBase
+		{
+			control.scriptWithMethodToInvoke = (MonoBehaviour)method.Target;
+			control.methodToInvoke = method.Method.Name;
+			return control;
 		}
 
 		public void Size(Component c, float width, float height)
@@ -283,7 +291,8 @@ namespace Example
 				// a placeholder's own placeholders, a few levels deep at most (no endless chains)
 				int depth;
 				m_PlaceholderDepth.TryGetValue(owner, out depth);
-				if (type.IsAbstract || depth >= 4) return null;
+				// (a control's script, a bare MonoBehaviour, stays unset: that control calls nothing)
+				if (type.IsAbstract || type == typeof(MonoBehaviour) || depth >= 4) return null;
 				bool template = field.Contains("Prefab");
 				GameObject go = Make(field, template ? null : owner.transform, 0, 0, 0, HiddenLayer);
 				if (template) m_Prefabs.Add(go);

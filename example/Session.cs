@@ -1,6 +1,8 @@
 // The player's side of the device: the frame loop at 30 frames a second and the typed commands (one a line):
 //   wait S | tap X Y | swipe X1 Y1 X2 Y2 | down X Y | move X Y | up | press [Name/]Type.Method | key NAME
 //   | type TEXT (into the text field on screen) | show | quit
+// A touch goes to the game and, as EZGUI's UIManager does, to the control under it (tap: a button calls its method;
+// a slider follows the finger).
 // Screen points are pixels, origin bottom left. Frames run as fast as they can, except while a high-score request
 // is under way (then they keep to real time so that the answer can arrive).
 using System;
@@ -22,6 +24,7 @@ namespace Example
 
 		readonly TextWriter m_Out;
 		int m_Frames;
+		AutoSpriteControlBase m_Touched;
 
 		public Session(TextWriter output)
 		{
@@ -135,8 +138,21 @@ namespace Example
 			}
 		}
 
+		// EZGUI's part of a touch comes first: a control is tapped when the finger is lifted over the one it went down
+		// on; a slider follows the finger that went down on it.
 		void Pointer(float x, float y, bool held)
 		{
+			if (held && !EngineHost.MouseButton)
+				m_Touched = InputBlocked() ? null : ControlAt(x, y);
+			if (m_Touched is UISlider)
+			{
+				if (held)
+					Slide((UISlider)m_Touched, x);
+			}
+			else if (!held && m_Touched != null && m_Touched == ControlAt(x, y))
+				Call(m_Touched);
+			if (!held)
+				m_Touched = null;
 			EngineHost.MousePosition = new Vector3(x, y, 0);
 			EngineHost.MouseButton = held;
 			Frames(1);
@@ -156,7 +172,8 @@ namespace Example
 
 		// ---------------------------------------------------------------- press
 
-		// What a button wired to Type.Method does: the method on the live object (as a coroutine if it is one).
+		// What a tap on the control wired to Type.Method (the control named Name) does; refused when no such control
+		// is on screen and enabled.
 		public void Press(string target)
 		{
 			int dot = target.LastIndexOf('.');
@@ -173,40 +190,28 @@ namespace Example
 				typeName = typeName.Substring(slash + 1);
 			}
 
-			List<Component> found = new List<Component>();
-			List<Component> inactive = new List<Component>();
-			foreach (GameObject go in EngineHost.SceneObjects)
+			List<AutoSpriteControlBase> wired = new List<AutoSpriteControlBase>();
+			bool disabled = false;
+			Vector3 min, max;
+			foreach (AutoSpriteControlBase c in Controls())
 			{
-				Component c = go.GetComponent(typeName);
-				if (c == null || (objectName != null && go.name != objectName))
+				if (c.scriptWithMethodToInvoke == null || c.scriptWithMethodToInvoke.GetType().Name != typeName
+					|| c.methodToInvoke != method || (objectName != null && c.name != objectName) || !OnScreen(c.gameObject, out min, out max))
 					continue;
-				if (go.activeInHierarchy)
-					found.Add(c);
+				if (c.controlIsEnabled)
+					wired.Add(c);
 				else
-					inactive.Add(c);
+					disabled = true;
 			}
-			// An EZGUI button calls its script by Invoke, which reaches a script on a switched-off object too (the
-			// run's Menu button calls MenuScript, whose object is off during the run): such one when no live one is there.
-			if (found.Count == 0)
-				found = inactive;
-			if (found.Count == 0)
+			if (wired.Count == 0)
 			{
-				m_Out.WriteLine("error: no " + (objectName != null ? objectName + "/" : "") + typeName + " to press");
+				m_Out.WriteLine("error: " + (disabled ? "the control that calls " + target + " is disabled" : "no control on screen calls " + target));
 				return;
 			}
-			if (found.Count > 1)
+			if (wired.Exists(c => c.scriptWithMethodToInvoke != wired[0].scriptWithMethodToInvoke))
 			{
-				List<string> names = new List<string>();
-				foreach (Component c in found)
-					names.Add(c.gameObject.name + "/" + typeName);
-				m_Out.WriteLine("error: " + found.Count + " objects have " + typeName + ", say which: " + string.Join(", ", names));
-				return;
-			}
-			Component target1 = found[0];
-			MethodInfo m = target1.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null);
-			if (m == null)
-			{
-				m_Out.WriteLine("error: " + typeName + " has no method " + method + "()");
+				m_Out.WriteLine("error: " + wired.Count + " controls call " + target + ", say which: "
+					+ string.Join(", ", wired.ConvertAll(c => c.name + "/" + typeName + "." + method)));
 				return;
 			}
 			if (InputBlocked())
@@ -214,17 +219,73 @@ namespace Example
 				m_Out.WriteLine("error: input is blocked (UIManager.blockInput)");
 				return;
 			}
+			Call(wired[0]);
+			Frames(1);
+		}
+
+		// What EZGUI does for a tapped control: the method it is wired to, on its script (as a coroutine if it is
+		// one; the script's object may be switched off); nothing when the control is disabled.
+		static void Call(AutoSpriteControlBase control)
+		{
+			MonoBehaviour script = control.scriptWithMethodToInvoke;
+			if (script == null || !control.controlIsEnabled)
+				return;
+			MethodInfo m = script.GetType().GetMethod(control.methodToInvoke, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
 			try
 			{
-				object result = m.Invoke(target1, null);
-				if (result is IEnumerator && target1 is MonoBehaviour)
-					((MonoBehaviour)target1).StartCoroutine((IEnumerator)result);
+				object result = m.Invoke(script, null);
+				if (result is IEnumerator)
+					script.StartCoroutine((IEnumerator)result);
 			}
 			catch (TargetInvocationException e)
 			{
-				EngineHost.Log("Exception in " + typeName + "." + method + ": " + e.InnerException);
+				EngineHost.Log("Exception in " + script.GetType().Name + "." + control.methodToInvoke + ": " + e.InnerException);
 			}
-			Frames(1);
+		}
+
+		// EZGUI's slider under the finger: its value is the finger's place along it (0 at its left end, 1 at its
+		// right end); it calls its method when the value changes.
+		static void Slide(UISlider slider, float x)
+		{
+			Vector3 min, max;
+			if (!slider.controlIsEnabled || !OnScreen(slider.gameObject, out min, out max))
+				return;
+			float value = Mathf.Clamp((x - min.x) / (max.x - min.x), 0, 1);
+			if (value == slider.Value)
+				return;
+			slider.Value = value;
+			Call(slider);
+		}
+
+		// The control a touch at x,y lands on: of the controls on screen there, the nearest to the camera (a slider's
+		// knob stands for its slider).
+		static AutoSpriteControlBase ControlAt(float x, float y)
+		{
+			AutoSpriteControlBase hit = null;
+			float depth = float.MaxValue;
+			Vector3 min, max;
+			foreach (AutoSpriteControlBase c in Controls())
+			{
+				if (OnScreen(c.gameObject, out min, out max) && x >= min.x && x <= max.x && y >= min.y && y <= max.y && min.z < depth)
+				{
+					hit = c;
+					depth = min.z;
+				}
+			}
+			UISlider slider = hit is UIScrollKnob && hit.transform.parent != null ? hit.transform.parent.GetComponent<UISlider>() : null;
+			return slider != null ? slider : hit;
+		}
+
+		static List<AutoSpriteControlBase> Controls()
+		{
+			List<AutoSpriteControlBase> controls = new List<AutoSpriteControlBase>();
+			foreach (GameObject go in EngineHost.SceneObjects)
+			{
+				AutoSpriteControlBase c = go.GetComponent(typeof(AutoSpriteControlBase)) as AutoSpriteControlBase;
+				if (c != null)
+					controls.Add(c);
+			}
+			return controls;
 		}
 
 		static bool InputBlocked()
@@ -265,12 +326,10 @@ namespace Example
 			List<KeyValuePair<Vector3, string>> lines = new List<KeyValuePair<Vector3, string>>();
 			foreach (GameObject go in EngineHost.SceneObjects)
 			{
-				Renderer r = go.GetComponent<Renderer>();
-				if (r == null || !r.isVisible || Transparent(r))
+				Vector3 min, max;
+				if (!OnScreen(go, out min, out max))
 					continue;
-				Vector3 point;
-				if (!ScreenPoint(r, out point))
-					continue;
+				Vector3 point = new Vector3((min.x + max.x) / 2, (min.y + max.y) / 2, 0);
 				SpriteText text = go.GetComponent<SpriteText>();
 				string line;
 				if (text != null)
@@ -282,6 +341,11 @@ namespace Example
 					line = "object " + go.name + " [" + Kind(go) + "]";
 				int angle = Mathf.RoundToInt(go.transform.eulerAngles.z) % 360;
 				line += " at " + Mathf.RoundToInt(point.x) + " " + Mathf.RoundToInt(point.y) + (angle != 0 ? ", angle " + angle : "");
+				AutoSpriteControlBase control = go.GetComponent(typeof(AutoSpriteControlBase)) as AutoSpriteControlBase;
+				if (control != null && control.scriptWithMethodToInvoke != null)
+					line += ", calls " + control.scriptWithMethodToInvoke.GetType().Name + "." + control.methodToInvoke;
+				if (control != null && !control.controlIsEnabled)
+					line += ", disabled";
 				lines.Add(new KeyValuePair<Vector3, string>(point, line));
 			}
 			// top of the screen first, then left to right
@@ -314,10 +378,14 @@ namespace Example
 			return "Renderer";
 		}
 
-		// The middle of the part of the renderer's box that is on the screen, seen by a camera drawing its layer.
-		static bool ScreenPoint(Renderer r, out Vector3 point)
+		// The part of the object's renderer box that is on the screen, seen by a camera drawing its layer: its corners
+		// in pixels, z the distance from the camera. False when the object is not seen.
+		static bool OnScreen(GameObject obj, out Vector3 min, out Vector3 max)
 		{
-			point = Vector3.zero;
+			min = max = Vector3.zero;
+			Renderer r = obj.GetComponent<Renderer>();
+			if (r == null || !r.isVisible || Transparent(r))
+				return false;
 			Bounds b = r.bounds;
 			foreach (GameObject go in EngineHost.SceneObjects)
 			{
@@ -327,13 +395,14 @@ namespace Example
 				Vector3 center = cam.WorldToScreenPoint(b.center);
 				if (center.z <= 0)
 					continue;
-				Vector3 min = cam.WorldToScreenPoint(new Vector3(b.center.x - b.extents.x, b.center.y - b.extents.y, b.center.z));
-				Vector3 max = cam.WorldToScreenPoint(new Vector3(b.center.x + b.extents.x, b.center.y + b.extents.y, b.center.z));
-				float x0 = Mathf.Max(Mathf.Min(min.x, max.x), 0), x1 = Mathf.Min(Mathf.Max(min.x, max.x), Screen.width);
-				float y0 = Mathf.Max(Mathf.Min(min.y, max.y), 0), y1 = Mathf.Min(Mathf.Max(min.y, max.y), Screen.height);
+				Vector3 a = cam.WorldToScreenPoint(new Vector3(b.center.x - b.extents.x, b.center.y - b.extents.y, b.center.z));
+				Vector3 c = cam.WorldToScreenPoint(new Vector3(b.center.x + b.extents.x, b.center.y + b.extents.y, b.center.z));
+				float x0 = Mathf.Max(Mathf.Min(a.x, c.x), 0), x1 = Mathf.Min(Mathf.Max(a.x, c.x), Screen.width);
+				float y0 = Mathf.Max(Mathf.Min(a.y, c.y), 0), y1 = Mathf.Min(Mathf.Max(a.y, c.y), Screen.height);
 				if (x0 > x1 || y0 > y1)
 					continue;
-				point = new Vector3((x0 + x1) / 2, (y0 + y1) / 2, 0);
+				min = new Vector3(x0, y0, center.z);
+				max = new Vector3(x1, y1, center.z);
 				return true;
 			}
 			return false;

@@ -1,10 +1,11 @@
 // Stand-in for EZGUI's controls: IUIObject, IUIListObject, AutoSpriteControlBase, UIButton, UIActionBtn,
 // UIListItem, UIScrollKnob, UIStateToggleBtn, UIProgressBar, UISlider, UITextField, ControlBase,
 // UIListItemContainer, UIManager.
-// Controls are sprites (see SpriteRoot.cs) that keep the state the game reads and writes; they take no touch input
-// of their own (the host calls the method a button is wired to). UIProgressBar and UISlider values are clamped to
-// 0..1; a slider's knob is a UIScrollKnob child placed along the slider's width (left edge at 0, right edge at 1)
-// and its value starts at defaultValue. UIManager.blockInput is kept for the host to honour.
+// Controls are sprites (see SpriteRoot.cs) that keep the state the game reads and writes, and the wiring a scene gives
+// them: the script and the name of the method they call (scriptWithMethodToInvoke / methodToInvoke). They take no
+// touch input of their own: the host's touch calls that method (a button when tapped, a slider when its value
+// changes). UIProgressBar and UISlider values are clamped to 0..1; a slider's knob is a UIScrollKnob child placed
+// along the slider's width (left edge at 0, right edge at 1) and its value starts at defaultValue. UIManager.blockInput is kept for the host to honour.
 using UnityEngine;
 
 public interface IUIObject
@@ -19,6 +20,10 @@ public interface IUIListObject : IUIObject
 public abstract class AutoSpriteControlBase : AutoSpriteBase, IUIObject
 {
 	[SerializeField] bool m_ControlIsEnabled = true;
+
+	// Inspector: what the control calls.
+	public MonoBehaviour scriptWithMethodToInvoke;
+	public string methodToInvoke = "";
 
 	public bool controlIsEnabled
 	{

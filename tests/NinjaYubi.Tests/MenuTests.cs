@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Text.RegularExpressions;
 using CodeStage.AntiCheat;
 using UnityEngine;
 using Xunit;
@@ -71,7 +72,11 @@ namespace NinjaYubi.Tests
 			TutorialSeen();
 			m_Game.ToMainMenu();
 
-			string play = Press("MenuScript.PlayButtonClick");
+			// a tap where show lists the button
+			Match button = Regex.Match(Run("show"), @"object Play Button \[UIButton\] at (\d+) (\d+), calls MenuScript.PlayButtonClick");
+			Run("tap " + button.Groups[1].Value + " " + button.Groups[2].Value);
+			Run("wait 1.5");
+			string play = Run("show");
 			Assert.Contains("\"Choose your path\"", play);
 			Assert.Contains("object Easy Button [UIButton]", play);
 			Assert.DoesNotContain(MainMenu, play);
@@ -267,7 +272,10 @@ namespace NinjaYubi.Tests
 			Assert.Contains("\"2500\"", Press("MenuScript.ShopDailyRewardButtonClick", 1));
 			Assert.Equal("2500", Saved("ShardCount"));
 			Assert.Equal(DateTime.Now.DayOfYear.ToString(), Saved("DailyRewardDay"));
-			Assert.False(menu.m_ShopDailyRewardButton.controlIsEnabled);
+			Assert.Contains("calls MenuScript.ShopDailyRewardButtonClick, disabled", Run("show"));
+			Assert.Contains("error: the control that calls MenuScript.ShopDailyRewardButtonClick is disabled", Run("press MenuScript.ShopDailyRewardButtonClick"));
+			Run("wait 1");
+			Assert.Equal(2500, m_Game.Find<ScoreManager>().GetScore());
 
 			string tapjoy = Press("MenuScript.ShopFreeSparksButtonClick");
 			Assert.Contains("\"No free sparks yet.", tapjoy);
@@ -303,11 +311,12 @@ namespace NinjaYubi.Tests
 
 		// ---------------------------------------------------------------- J21 options
 
-		// What moving a slider does: its value, then the method it is wired to.
-		void Slide(UISlider slider, string method, float value)
+		// A swipe along the slider from its middle to the value's place (the sliders are 300 pixels long).
+		void Slide(string slider, float value)
 		{
-			slider.Value = value;
-			Press("OptionsManager." + method, 0.1f);
+			Match at = Regex.Match(Run("show"), "object " + slider + @" Slider \[UISlider\] at (\d+) (\d+)");
+			float x = int.Parse(at.Groups[1].Value), y = int.Parse(at.Groups[2].Value);
+			Run(FormattableString.Invariant($"swipe {x} {y} {x + (value - 0.5f) * 300} {y}"));
 		}
 
 		[Fact]
@@ -319,28 +328,29 @@ namespace NinjaYubi.Tests
 			OptionsManager options = m_Game.Find<OptionsManager>();
 			Assert.Equal(game.MainAudioSource.volume, options.MusicVolumeSlider.Value);
 
-			Slide(options.MusicVolumeSlider, "UpdateMusicVolume", 0.2f);
-			Slide(options.SFXVolumeSlider, "UpdateSFXVolume", 0.3f);
-			Slide(options.VoiceVolumeSlider, "UpdateVoiceVolume", 0.4f);
-			Assert.Equal(0.2f, game.MainAudioSource.volume);
-			Assert.Equal(0.3f, game.SFXVolume);
-			Assert.Equal(0.4f, game.VoiceVolume);
+			Slide("Music", 0.2f);
+			Slide("Sound effects", 0.3f);
+			Slide("Voices", 0.4f);
+			Assert.Equal(0.2f, game.MainAudioSource.volume, 3);
+			Assert.Equal(0.3f, game.SFXVolume, 3);
+			Assert.Equal(0.4f, game.VoiceVolume, 3);
+			float music = game.MainAudioSource.volume, sfx = game.SFXVolume, voice = game.VoiceVolume;
 			Assert.Contains(MainMenu, Press("MenuScript.OptionsConfirmButtonClick"));
-			Assert.Equal(0.2f, PlayerPrefsObscured.GetFloat(game.MusicVolumeKey, 0));
-			Assert.Equal(0.3f, PlayerPrefsObscured.GetFloat(game.SFXVolumeKey, 0));
-			Assert.Equal(0.4f, PlayerPrefsObscured.GetFloat(game.VoiceVolumeKey, 0));
+			Assert.Equal(music, PlayerPrefsObscured.GetFloat(game.MusicVolumeKey, 0));
+			Assert.Equal(sfx, PlayerPrefsObscured.GetFloat(game.SFXVolumeKey, 0));
+			Assert.Equal(voice, PlayerPrefsObscured.GetFloat(game.VoiceVolumeKey, 0));
 
 			Press("MenuScript.OptionsButtonClick");
-			Assert.Equal(0.2f, options.MusicVolumeSlider.Value);
-			Slide(options.MusicVolumeSlider, "UpdateMusicVolume", 0.9f);
-			Slide(options.SFXVolumeSlider, "UpdateSFXVolume", 0.9f);
-			Slide(options.VoiceVolumeSlider, "UpdateVoiceVolume", 0.9f);
-			Assert.Equal(0.9f, game.MainAudioSource.volume);
+			Assert.Equal(music, options.MusicVolumeSlider.Value);
+			Slide("Music", 0.9f);
+			Slide("Sound effects", 0.9f);
+			Slide("Voices", 0.9f);
+			Assert.Equal(0.9f, game.MainAudioSource.volume, 3);
 			Assert.Contains(MainMenu, Press("MenuScript.OptionsCancelButtonClick"));
-			Assert.Equal(0.2f, game.MainAudioSource.volume);
-			Assert.Equal(0.3f, game.SFXVolume);
-			Assert.Equal(0.4f, game.VoiceVolume);
-			Assert.Equal(0.2f, PlayerPrefsObscured.GetFloat(game.MusicVolumeKey, 0));
+			Assert.Equal(music, game.MainAudioSource.volume);
+			Assert.Equal(sfx, game.SFXVolume);
+			Assert.Equal(voice, game.VoiceVolume);
+			Assert.Equal(music, PlayerPrefsObscured.GetFloat(game.MusicVolumeKey, 0));
 			m_Game.NoExceptions();
 		}
 

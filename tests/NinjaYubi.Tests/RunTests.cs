@@ -161,8 +161,10 @@ namespace NinjaYubi.Tests
 			WaitFor("object Power Button");
 			Run("wait 1");
 			Assert.True(Game.FightTimer < Game.FightDuration - 0.5f);
+			Assert.Contains("error: no control on screen calls GlyphManager.OnFocus", Run("press GlyphManager.OnFocus")); // the panel is closed
 
 			Run("press GlyphManager.GlyphButtonClick");
+			Run("wait 0.2");
 			Run("press GlyphManager.OnFocus"); // and one frame of the fight
 			Assert.InRange(Game.FightTimer, Game.FightDuration - 0.05f, Game.FightDuration);
 			Assert.Equal(420, Sparks);
@@ -173,6 +175,7 @@ namespace NinjaYubi.Tests
 			Run("press GlyphManager.OnKeenEye2");
 			Assert.Equal(300, Sparks);
 			Run("press GlyphManager.GlyphButtonClick");
+			Run("wait 0.2");
 			Run("press GlyphManager.OnKeenEye2");
 			Assert.Contains("\"Eagle Eye\\nalready active!\"", Run("show"));
 			Assert.Equal(300, Sparks);
@@ -186,6 +189,7 @@ namespace NinjaYubi.Tests
 			Run("wait 0.5");
 			float timer = Game.FightTimer;
 			Run("press GlyphManager.GlyphButtonClick");
+			Run("wait 0.2");
 			Run("press GlyphManager.OnFocus");
 			Assert.Equal(50, Sparks);
 			Assert.Equal(timer, Game.FightTimer);
@@ -310,6 +314,7 @@ namespace NinjaYubi.Tests
 			Assert.False(Game.IsPaused());
 
 			Run("press GlyphManager.GlyphButtonClick");
+			Run("wait 0.2");
 			Run("press GlyphManager.TechniquesButtonClick");
 			Run("wait 1.5");
 			Assert.Contains("\"Skill Tree\"", Run("show"));
@@ -382,6 +387,7 @@ namespace NinjaYubi.Tests
 			m_Game.Find<ChallengeManager>().m_AreaUsedChallengeDisplays[0].Count = 1; // one attack is enough here
 
 			Run("press GlyphManager.GlyphButtonClick");
+			Run("wait 0.2");
 			Run("press GlyphManager.OnClear1");
 			Assert.Equal(450, Sparks);
 			Run("tap " + attack.Groups[2].Value + " " + attack.Groups[3].Value);
