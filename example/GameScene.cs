@@ -69,6 +69,14 @@ namespace Example
 			return source;
 		}
 
+		// A source that loops and plays as soon as it is on (music, the touch sound, the rain).
+		static AudioSource Looping(AudioSource source)
+		{
+			source.loop = true;
+			source.playOnAwake = true;
+			return source;
+		}
+
 		PackedSprite Icon(string name, Transform parent, float x, float y, float width = 1, float height = 1)
 		{
 			return I.Sprite<PackedSprite>(name, parent, x, y, width, height);
@@ -330,8 +338,8 @@ namespace Example
 			m_Game.m_AndroidPlatform = AndroidPlatform.Google;
 			m_Game.m_Missions = Missions();
 
-			m_Game.MainAudioSource = Source("Music", t);
-			m_Game.Touch_SFX_AudioSource = Source("Touch SFX", t, Clip("TouchSwish", 600));
+			m_Game.MainAudioSource = Looping(Source("Music", t));
+			m_Game.Touch_SFX_AudioSource = Looping(Source("Touch SFX", t, Clip("TouchSwish", 1)));
 			m_Game.m_SFXSoundSource = Source("SFX", t);
 			m_Game.m_CinematicVoiceSource = Source("Cinematic Voice", t);
 			m_Game.m_TimeAlarmSound = Source("Time Alarm", t, Clip("TimeAlarm", 1.5f));
@@ -360,8 +368,9 @@ namespace Example
 			m_Game.m_EndingVoice = Clip("EndingVoice", 22);
 		}
 
-		// The hundred missions as the editor tool (MissionTotalUpdater, J26) fills them: a goal of
-		// (1-(1-m/100)^1.5)*500 points, whites worth 5, reds 3, blues 2, greys 1 (greys make up the rest).
+		// The hundred missions: the example's own fill of these inspector values (the scene's own are not here), drawn
+		// from a fixed seed: the goal MissionTotalUpdater (J26) also sets, (1-(1-m/100)^1.5)*500 points, made of whites
+		// worth 5, reds 3, blues 2 and greys 1 (greys make up the rest).
 		static MissionParams[] Missions()
 		{
 			System.Random random = new System.Random(2013);
@@ -683,6 +692,13 @@ namespace Example
 			list.m_KeenEye2Item = Icon("Eagle Eye Icon", list.transform, 0, -3.6f).gameObject;
 			g.m_ActivePowerList = list;
 
+			// Target Strike's burst where the spot was tapped.
+			ScaleUpFadeOutParticleEffect burst = I.Add<ScaleUpFadeOutParticleEffect>(I.Make("Target Strike Burst", m_Hud, 0, 0, -1));
+			burst.m_PackedSprite = Icon("Target Strike Burst Sprite", burst.transform, 0, 0, 4, 4);
+			burst.ExpandDuration = 0.2f;
+			burst.FadeOutDuration = 0.4f;
+			g.m_Clear1ParticleEffects = new List<ParticleEffect> { burst };
+
 			// The technique panel slides in over the fight: one button per technique with its cost.
 			GameObject panel = I.Make("Skill Panel", m_Hud, 0, -1);
 			// Placed anew each time it opens (ShowSkillPanel slides it in from there): its middle at the screen's middle.
@@ -782,7 +798,7 @@ namespace Example
 			rain.RainRenderer = I.Renderer(I.Make("Rain Sheet", rain.transform), 26.7f, 16);
 			rain.RainRenderer.sharedMaterial = I.Material("Rain");
 			rain.RainParticleSystem = Particles("Rain Drops", rain.transform, 0, 8);
-			rain.m_RainAudioSource = Source("Rain Audio", rain.transform, Clip("Rain", 60));
+			rain.m_RainAudioSource = Looping(Source("Rain Audio", rain.transform, Clip("Rain", 60)));
 			rain.m_LightningStrikeAudioSource = Source("Thunder Audio", rain.transform);
 			rain.m_StrikeSounds = Clips("Thunder", 2, 2.5f);
 			rain.FadeInDuration = 3;
@@ -845,6 +861,7 @@ namespace Example
 			hs.m_LogoutFacebookButton = Button("Logout Facebook Button", visible, 7, -2.5f, "Log out", hs.OnLogoutFacebook, 3).gameObject;
 			hs.m_LogoutTwitterButton = Button("Logout Twitter Button", visible, 7, -4.3f, "Log out", hs.OnLogoutTwitter, 3).gameObject;
 			GameObject box = Icon("Message Box", hs.transform, 0, 0, 16, 6).gameObject;
+			box.SetActive(false); // shown when there is a message
 			hs.m_MessageBox = box;
 			hs.m_MessageBoxText = Text("Message", box.transform, 0, 1, "", 14, 2);
 			hs.m_MessageBoxButton = Button("Message OK Button", box.transform, 0, -1.8f, "OK", hs.OnCloseMessage, 3).gameObject;

@@ -235,6 +235,7 @@ public partial class Game
                     else
                     {
                         m_ScoreManager.AddToRealScore();
+                        m_ScoreManager.SaveScore();
                     }
 
                     OnNinjaKilled();
@@ -1666,8 +1667,11 @@ public partial class Game
 
             if (m_CurrentMode == 3)
             {
-                m_iMissionNinjaIndex = Maths.RandomInt(m_MissionNinjas.Count);
-                SkinnedMaterial.mainTexture = m_Difficulty.GetNinjaColor(m_MissionNinjas[m_iMissionNinjaIndex]);
+                if (m_MissionNinjas.Count > 0)
+                {
+                    m_iMissionNinjaIndex = Maths.RandomInt(m_MissionNinjas.Count);
+                    SkinnedMaterial.mainTexture = m_Difficulty.GetNinjaColor(m_MissionNinjas[m_iMissionNinjaIndex]);
+                }
             }
             else
             {

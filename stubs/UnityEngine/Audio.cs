@@ -1,6 +1,7 @@
 // Stand-in for Unity 4's UnityEngine.AudioSource and AudioClip.
 // No sound is made: a clip is only a length; a source "plays" by moving its time on by the unscaled frame time
-// times its pitch and stops once the clip's length is passed (one-shots likewise, each on its own).
+// times its pitch and stops once the clip's length is passed, or starts the clip again when it loops (one-shots
+// stop, each on its own). A source set to play on awake plays from the frame it is enabled and active.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -23,12 +24,15 @@ namespace UnityEngine
 	public sealed class AudioSource : Behaviour
 	{
 		bool m_Playing;
+		bool m_On; // enabled and active at the last frame
 		readonly List<float> m_OneShots = new List<float>(); // time left of each one-shot
 
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
 		public float time { get; set; }
+		public bool loop { get; set; }
+		public bool playOnAwake { get; set; }
 
 		public bool isPlaying { get { return (m_Playing || m_OneShots.Count > 0) && enabled && gameObject.activeInHierarchy; } }
 
@@ -53,12 +57,16 @@ namespace UnityEngine
 
 		internal void Advance(float unscaledDt)
 		{
-			if (!enabled || !gameObject.activeInHierarchy) return;
+			bool on = enabled && gameObject.activeInHierarchy;
+			if (on && !m_On && playOnAwake) Play();
+			m_On = on;
+			if (!on) return;
 			float step = unscaledDt * pitch;
 			if (m_Playing)
 			{
 				time += step;
-				if (clip == null || time >= clip.length) { m_Playing = false; time = 0; }
+				if (clip != null && loop && clip.length > 0) time %= clip.length;
+				else if (clip == null || time >= clip.length) { m_Playing = false; time = 0; }
 			}
 			for (int i = m_OneShots.Count - 1; i >= 0; i--)
 				if ((m_OneShots[i] -= step) <= 0) m_OneShots.RemoveAt(i);
@@ -71,6 +79,8 @@ namespace UnityEngine
 			clip = s.clip;
 			volume = s.volume;
 			pitch = s.pitch;
+			loop = s.loop;
+			playOnAwake = s.playOnAwake;
 		}
 	}
 }

@@ -26,7 +26,7 @@ namespace NinjaYubi.Tests
 
 		public FightTests()
 		{
-			PlayerPrefsObscured.SetInt("SeenTutorial", 1);
+			PlayerPrefs.SetInt("SeenTutorial", 1);
 		}
 
 		public void Dispose()

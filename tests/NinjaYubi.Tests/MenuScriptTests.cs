@@ -80,7 +80,7 @@ namespace NinjaYubi.Tests
 		[Fact]
 		public void DifficultyButtonSetsTheModeAndStartsTheRun()
 		{
-			using (MenuTestScene scene = new MenuTestScene(AndroidPlatform.Google, () => PlayerPrefsObscured.SetInt("SeenTutorial", 1)))
+			using (MenuTestScene scene = new MenuTestScene(AndroidPlatform.Google, () => PlayerPrefs.SetInt("SeenTutorial", 1)))
 			{
 				scene.GlyphManager.AreaSwipe = scene.GlyphManager.KeenEye2IsActive = true; // left over from a former run
 				scene.Menu.PlayButtonClick();
@@ -110,7 +110,7 @@ namespace NinjaYubi.Tests
 		{
 			using (MenuTestScene scene = new MenuTestScene(AndroidPlatform.Google, () =>
 			{
-				PlayerPrefsObscured.SetInt("SeenTutorial", 1);
+				PlayerPrefs.SetInt("SeenTutorial", 1);
 				PlayerPrefsObscured.SetInt("Mission", 5);
 			}))
 			{

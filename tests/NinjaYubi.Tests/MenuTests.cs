@@ -61,7 +61,7 @@ namespace NinjaYubi.Tests
 
 		void TutorialSeen()
 		{
-			PlayerPrefsObscured.SetInt("SeenTutorial", 1);
+			PlayerPrefs.SetInt("SeenTutorial", 1);
 		}
 
 		// ---------------------------------------------------------------- J4 navigation

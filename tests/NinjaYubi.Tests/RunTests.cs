@@ -19,7 +19,7 @@ namespace NinjaYubi.Tests
 		// A saved game: the tutorial seen (Play goes straight to the modes), plus what each test saves.
 		public RunTests()
 		{
-			PlayerPrefsObscured.SetInt("SeenTutorial", 1);
+			PlayerPrefs.SetInt("SeenTutorial", 1);
 		}
 
 		public void Dispose()
@@ -263,6 +263,29 @@ namespace NinjaYubi.Tests
 			Run("press MenuScript.PlayButtonClick");
 			Run("wait 1.5");
 			Assert.Contains("\"Choose your path\"", Run("show"));
+			m_Game.NoExceptions();
+		}
+
+		// A kill is saved as it is made: a run that dies in the air, after killing a follow-up enemy (three come in a
+		// row here), keeps that kill as its best.
+		[Fact]
+		public void ARunThatDiesAfterKillingAFollowUpEnemyKeepsThatKillAsItsBest()
+		{
+			m_Game.ToMainMenu();
+			Difficulty difficulty = m_Game.Find<Difficulty>();
+			foreach (Weight inARow in new[] { difficulty.MinEnemiesInARow, difficulty.MaxEnemiesInARow })
+			{
+				inARow.BaseValue = inARow.MaxValue = 2;
+				inARow.Increment = 0;
+			}
+			Run("press MenuScript.PlayButtonClick");
+			Run("wait 1.5");
+			Run("press MenuScript.DifficultyEasyButtonClick");
+			FightUntil(() => m_Game.Find<ScoreManager>().m_RealScoreDisplay.Text == "2");
+			WaitFor("\"Ninjas killed\"");
+			Run("wait 0.5");
+			Assert.Equal("2", m_Game.Find<HSConfirmationDiaplay>().m_BestScoreText.Text);
+			Assert.Equal(2, PlayerPrefsObscured.GetFloat("HighScore0", 0));
 			m_Game.NoExceptions();
 		}
 

@@ -672,8 +672,8 @@ public partial class MenuScript
 		if (!bIn)
 		{
 			m_Tutorial.Hide();
-			CodeStage.AntiCheat.PlayerPrefsObscured.SetInt(SeenTutorialKey, 1);
-			CodeStage.AntiCheat.PlayerPrefsObscured.Save();
+			PlayerPrefs.SetInt(SeenTutorialKey, 1);
+			PlayerPrefs.Save();
 		}
 		EndMove(bIn, false);
 	}
