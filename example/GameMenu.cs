@@ -425,8 +425,7 @@ namespace Example
 			picker.TopItems = new List<UIButton>();
 			for (int i = 0; i < spans.Length; i++)
 			{
-				UIButton button = I.Sprite<UIButton>("TimeSpan" + names[i], picker.transform, 0, -1.2f - i * 1.1f, 5, 1);
-				Text("TimeSpan" + names[i] + " label", button.transform, 0, 0, spans[i], 5, 0.8f);
+				UIButton button = Button("TimeSpan" + names[i], picker.transform, 0, -1.2f - i * 1.1f, spans[i], null, 5, 1);
 				TimeSpanPicker span = I.Add<TimeSpanPicker>(button.gameObject);
 				I.Calls(button, span.Onclick);
 				span.m_TimeSpan = i;

@@ -101,10 +101,12 @@ namespace Example
 			return s;
 		}
 
-		// A button with its label as a child text, calling click.
+		// A button with its label as a child text, calling click (when null, the caller wires it).
 		public UIButton Button(string name, Transform parent, float x, float y, string label, Delegate click, float width = 4, float height = 1.2f)
 		{
-			UIButton b = Calls(Sprite<UIButton>(name, parent, x, y, width, height), click);
+			UIButton b = Sprite<UIButton>(name, parent, x, y, width, height);
+			if (click != null)
+				Calls(b, click);
 			if (label != null)
 				Text(name + " label", b.transform, 0, 0, label, width, height * 0.8f);
 			return b;

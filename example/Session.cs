@@ -195,8 +195,7 @@ namespace Example
 			Vector3 min, max;
 			foreach (AutoSpriteControlBase c in Controls())
 			{
-				if (c.scriptWithMethodToInvoke == null || c.scriptWithMethodToInvoke.GetType().Name != typeName
-					|| c.methodToInvoke != method || (objectName != null && c.name != objectName) || !OnScreen(c.gameObject, out min, out max))
+				if (Wiring(c) != typeName + "." + method || (objectName != null && c.name != objectName) || !OnScreen(c.gameObject, out min, out max))
 					continue;
 				if (c.controlIsEnabled)
 					wired.Add(c);
@@ -239,8 +238,14 @@ namespace Example
 			}
 			catch (TargetInvocationException e)
 			{
-				EngineHost.Log("Exception in " + script.GetType().Name + "." + control.methodToInvoke + ": " + e.InnerException);
+				EngineHost.Log("Exception in " + Wiring(control) + ": " + e.InnerException);
 			}
+		}
+
+		// The method a control calls, as Type.Method (null when it calls none).
+		static string Wiring(AutoSpriteControlBase control)
+		{
+			return control.scriptWithMethodToInvoke == null ? null : control.scriptWithMethodToInvoke.GetType().Name + "." + control.methodToInvoke;
 		}
 
 		// EZGUI's slider under the finger: its value is the finger's place along it (0 at its left end, 1 at its
@@ -342,8 +347,8 @@ namespace Example
 				int angle = Mathf.RoundToInt(go.transform.eulerAngles.z) % 360;
 				line += " at " + Mathf.RoundToInt(point.x) + " " + Mathf.RoundToInt(point.y) + (angle != 0 ? ", angle " + angle : "");
 				AutoSpriteControlBase control = go.GetComponent(typeof(AutoSpriteControlBase)) as AutoSpriteControlBase;
-				if (control != null && control.scriptWithMethodToInvoke != null)
-					line += ", calls " + control.scriptWithMethodToInvoke.GetType().Name + "." + control.methodToInvoke;
+				if (control != null && Wiring(control) != null)
+					line += ", calls " + Wiring(control);
 				if (control != null && !control.controlIsEnabled)
 					line += ", disabled";
 				lines.Add(new KeyValuePair<Vector3, string>(point, line));

@@ -5,7 +5,8 @@
 // them: the script and the name of the method they call (scriptWithMethodToInvoke / methodToInvoke). They take no
 // touch input of their own: the host's touch calls that method (a button when tapped, a slider when its value
 // changes). UIProgressBar and UISlider values are clamped to 0..1; a slider's knob is a UIScrollKnob child placed
-// along the slider's width (left edge at 0, right edge at 1) and its value starts at defaultValue. UIManager.blockInput is kept for the host to honour.
+// along the slider's width (left edge at 0, right edge at 1) and its value starts at defaultValue.
+// UIManager.blockInput is kept for the host to honour.
 using UnityEngine;
 
 public interface IUIObject
