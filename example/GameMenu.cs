@@ -95,13 +95,13 @@ namespace Example
 			Text("Credits Text", credits, 0, 1, "Version " + Game.VersionNumber + "\nThank you for playing!", 16, 3);
 			m.m_CreditsBackButton = Button("Credits Back Button", credits, 0, -6, "Back", m.CreditsBackButtonClick).gameObject;
 
-			// Who shows the rate panel is not in the game's code; it stays off.
-			GameObject rate = Panel("Rate Panel", In);
-			rate.SetActive(false);
-			Text("Rate Question", rate.transform, 0, 2, "Enjoying Ninja Yubi? Rate it!", 16, 1.5f);
+			// No script shows the rate panel, so the scene starts with it on, in the main menu's free middle column;
+			// No switches it off for the session.
+			GameObject rate = I.Make("Rate Panel", m.m_MainMenu.transform);
+			Text("Rate Question", rate.transform, 0, 1, "Enjoying Ninja Yubi? Rate it!", 10, 2);
 			m.m_RatePanel = rate;
-			m.m_RateYesButton = Button("Rate Yes Button", rate.transform, -4, -2, "Rate", m.RateYesButtonClick).gameObject;
-			m.m_RateNoButton = Button("Rate No Button", rate.transform, 4, -2, "No thanks", m.RateNoButtonClick).gameObject;
+			m.m_RateYesButton = Button("Rate Yes Button", rate.transform, -2.5f, -1.5f, "Rate", m.RateYesButtonClick).gameObject;
+			m.m_RateNoButton = Button("Rate No Button", rate.transform, 2.5f, -1.5f, "No thanks", m.RateNoButtonClick).gameObject;
 		}
 
 		void ShopPanels()

@@ -298,11 +298,12 @@ namespace NinjaYubi.Tests
 		public void RateYesOpensTheStoreAndNoHidesThePanel()
 		{
 			m_Game.ToMainMenu();
-			m_Game.Find<MenuScript>().m_RatePanel.SetActive(true); // what shows it is not in the game's code
-			Assert.Contains("\"Enjoying Ninja Yubi? Rate it!\"", Run("show"));
+			string menu = Run("show");
+			Assert.Contains("\"Enjoying Ninja Yubi? Rate it!\"", menu);
+			Assert.Contains("Rate No Button [UIButton]", menu);
 
 			Assert.Contains("Enjoying Ninja Yubi?", Press("MenuScript.RateYesButtonClick", 0.5f));
-			Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=com.solmeno.ninjayubi", m_Game.Log);
+			Assert.Single(m_Game.Log, "OpenURL: https://play.google.com/store/apps/details?id=com.solmeno.ninjayubi");
 
 			Assert.DoesNotContain("Enjoying Ninja Yubi?", Press("MenuScript.RateNoButtonClick", 0.5f));
 			Assert.Contains("Thank you for playing!", Press("MenuScript.CreditsButtonClick"));
