@@ -21,7 +21,8 @@ public class ChallengeCompleteNotificationManager : MonoBehaviour {
 
 	public virtual void Update() {
 		if ((NotificationTitleList.Count > 0 && !m_ChallengeCompleteNotification.gameObject.activeSelf) && !Game.Instance.m_MenuScript.IsInInGameSkillTree()) {
-			m_ChallengeCompleteNotification.m_LevelText.Text = RuntimeServices.op_Addition(string.Empty, NotificationPointsList[0]);
+			m_ChallengeCompleteNotification.m_TitleText.Text = NotificationTitleList[0];
+			m_ChallengeCompleteNotification.m_LevelText.Text = NotificationLevelList[0];
 			Game.Instance.m_ScoreManager.AddToScore(((float)(NotificationPointsList[0])), 1);
 			m_ChallengeCompleteNotification.gameObject.SetActive(true);
 			NotificationTitleList.RemoveAt(0);

@@ -59,6 +59,7 @@ public class CompletionDisplay : MonoBehaviour
                  Color curcolor = this.renderer.material.color;
 					curcolor.a = alpha;
 					renderer.material.color = curcolor;
+                if (Time.timeScale > 0)
                 this.transform.position = new Vector3(transform.position.x, transform.position.y + Time.deltaTime*Speed/Time.timeScale, transform.position.z);
             }
             else

@@ -74,6 +74,8 @@ public class FadeOutDisplay : MonoBehaviour
         }
         if ( m_fDisplayTime < ShakeDuration )
             this.transform.position = m_vInitialPos + new Vector3(UnityEngine.Random.value*ShakeAmplitude, UnityEngine.Random.value*ShakeAmplitude, 0);
+        else
+            this.transform.position = m_vInitialPos;
         this.transform.localScale = new Vector3( k * m_fInitialScale, k * m_fInitialScale, k * m_fInitialScale);
     }
     

@@ -113,6 +113,6 @@ public class InOutDisplay : MonoBehaviour
         m_SpriteText.Text = Text;
         InWaitTime = Active = true;
         Alive = false;
-        BirthTime = Time.time;
+        DeathTime = Time.time;
 	}
 }

@@ -30,7 +30,7 @@ public class Mover : MonoBehaviour
     
     public virtual void MoveTo( Vector3 Target)
     {
-        Active = CurrentTarget.x != LastPosition.x;
+        Active = CurrentTarget.x != LastPosition.x && this.transform.position.x != LastPosition.x;
         if (Active)
             CurrentMovementDuration = (this.transform.position.x - LastPosition.x) / (CurrentTarget.x - LastPosition.x) * CurrentMovementDuration;
         else

@@ -53,6 +53,11 @@ namespace UnityEngine
 		{
 			return StartCoroutine(routine);
 		}
+
+		public void StopAllCoroutines()
+		{
+			World.StopCoroutines(this);
+		}
 	}
 
 	public class YieldInstruction

@@ -195,7 +195,7 @@ namespace UnityEngine
 	{
 		public const float PI = (float)Math.PI;
 		public const float Deg2Rad = PI / 180f;
-		internal const float Rad2Deg = 180f / PI;
+		public const float Rad2Deg = 180f / PI;
 
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static float Acos(float f) { return (float)Math.Acos(f); }

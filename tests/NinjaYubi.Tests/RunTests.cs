@@ -290,8 +290,8 @@ namespace NinjaYubi.Tests
 		}
 
 		// The score dialog's rules: no new-best banner when the kills only equal the best at the run's start; a blank
-		// name is refused (nothing posted, the dialog stays usable); the name is saved trimmed; the Back key closes
-		// the dialog like Continue.
+		// name is refused (nothing posted, the dialog stays usable); a post that fails leaves the dialog usable to try
+		// again; the name is saved trimmed; the Back key closes the dialog like Continue.
 		[Fact]
 		public void ScoreDialogRefusesABlankNameAndShowsNoBannerForAnEqualBest()
 		{
@@ -311,7 +311,16 @@ namespace NinjaYubi.Tests
 			Assert.Contains("object Post Button", refused);
 			Assert.Equal("", Scores(0));
 
+			// The board can't be reached: the error box's OK closes it, and the post is tried again.
+			m_Game.Server.Dispose();
 			name.Text = " Aya ";
+			Run("press HSConfirmationDiaplay.ConfirmClick");
+			WaitFor("\"An error has occured. You may try again.\"", 5);
+			Assert.DoesNotContain("error:", Run("press HSConfirmationDiaplay.OnCloseMessage"));
+			Run("wait 0.5");
+			Assert.DoesNotContain("An error has occured", Run("show"));
+			m_Game.Server.Start();
+			m_Game.Find<HSController>().m_ServerURL = m_Game.Server.Url;
 			Run("press HSConfirmationDiaplay.ConfirmClick");
 			WaitFor("\"Score posted!\"", 5);
 			Assert.Equal("Aya", PlayerPrefsObscured.GetString(HSConfirmationDiaplay.PlayerNameKey, ""));
@@ -390,11 +399,11 @@ namespace NinjaYubi.Tests
 			Assert.Equal(500, PlayerPrefsObscured.GetInt("DefeatAttacksProgress"));
 			Assert.Equal(1, PlayerPrefsObscured.GetInt("DefeatSlashAttacksProgress"));
 
-			string note = WaitFor("\"Challenge completed!\"", 1);
-			Assert.Contains("\"1000\"", note);
+			string note = WaitFor("\"Defeat 500 attacks\"", 1);
+			Assert.Contains("\"1000 Sparks\"", note);
 			Assert.InRange(Sparks, 1000, 1010); // the reward and the strike's own sparks
 			Run("wait 3");
-			Assert.DoesNotContain("Challenge completed!", Run("show"));
+			Assert.DoesNotContain("Defeat 500 attacks", Run("show"));
 			m_Game.NoExceptions();
 		}
 

@@ -23,8 +23,8 @@ public class MenuArrow : MonoBehaviour {
     localPosition.z        = 0;
     transform.localPosition = localPosition;
     var NewRotation        = Mathf.Atan(DeltaPos.x / DeltaPos.y);
-    var Rotation           = transform.rotation;
-    Rotation.z             = NewRotation;
-    transform.rotation      = Rotation;
+    var Rotation           = transform.eulerAngles;
+    Rotation.z             = NewRotation * Mathf.Rad2Deg;
+    transform.eulerAngles   = Rotation;
   }
 }

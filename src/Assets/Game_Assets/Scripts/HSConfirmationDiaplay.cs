@@ -206,6 +206,7 @@ public class HSConfirmationDiaplay: DTMonoBehaviour
 				Game.Instance.PlayErrorSound();
 				yield return new WaitForSeconds(0.25f);
 				ShowMessageBox("An error has occured. You may try again.", true);
+				m_UIManager.blockInput=false;
 				yield break;
 			}
 			
@@ -377,6 +378,8 @@ public class HSConfirmationDiaplay: DTMonoBehaviour
 			
 			if(m_eSocialAction==SocialAction.Like)
 			{
+				if(!CodeStage.AntiCheat.PlayerPrefsObscured.HasKey("GotFacebookLikeReward"))
+				{
 				Game.Instance.PlayBuySound();
 
 				CodeStage.AntiCheat.PlayerPrefsObscured.SetInt("GotFacebookLikeReward",1);
@@ -384,7 +387,7 @@ public class HSConfirmationDiaplay: DTMonoBehaviour
 				Game.Instance.m_ScoreManager.AddToScore(2500.0f,1);
 				Game.Instance.m_ScoreManager.SaveScore();
 				CodeStage.AntiCheat.PlayerPrefsObscured.Save();
-					
+				}
 				
 				ShowMessageBox("Your facebook wall has been successfully updated with a Ninja Yubi message. Thank you for spreading the word!",true);
 			}
@@ -640,6 +643,8 @@ public class HSConfirmationDiaplay: DTMonoBehaviour
 			
 			if(m_eSocialAction==SocialAction.Like)
 			{
+				if(!CodeStage.AntiCheat.PlayerPrefsObscured.HasKey("GotTwitterLikeReward"))
+				{
 				Game.Instance.PlayBuySound();
 				
 				CodeStage.AntiCheat.PlayerPrefsObscured.SetInt("GotTwitterLikeReward",1);
@@ -648,7 +653,7 @@ public class HSConfirmationDiaplay: DTMonoBehaviour
 				Game.Instance.m_ScoreManager.AddToScore(2500.0f,1);
 				Game.Instance.m_ScoreManager.SaveScore();
 				CodeStage.AntiCheat.PlayerPrefsObscured.Save();
-					
+				}
 				
 				
 				ShowMessageBox("Your twitter has been successfully updated with a Ninja Yubi message. Thank you for spreading the word!",true);

@@ -45,6 +45,7 @@ public class ChartBoostInGameAdd : DTMonoBehaviour
 	{
 		if (Chartboost.hasCachedInterstitial("default"))
 		{
+			StopAllCoroutines(); // the ad shows: its dismissal ends it, not the time-out
 			Chartboost.showInterstitial("default");
 		}
 		else

@@ -53,7 +53,10 @@ public class ChartboostIntro : MonoBehaviour
 	{
         // Show Chartboost if the add is cached
         if (Chartboost.hasCachedInterstitial("default"))
+        {
+            StopAllCoroutines(); // the ad shows: its dismissal ends it, not the time-out
             Chartboost.showInterstitial("default");
+        }
             // otherwise go to the scene to go
         else EndChartboost();
 	}

@@ -56,7 +56,10 @@ public class ChartboostOutro : MonoBehaviour
 	{
 		// Show Chartboost if the add is cached
 		if (Chartboost.hasCachedInterstitial("default"))
+		{
+			StopAllCoroutines(); // the ad shows: its dismissal ends it, not the time-out
 			Chartboost.showInterstitial("default");
+		}
 		else EndChartboost();
 	}
 

@@ -398,7 +398,7 @@ public class ChallengeManager : MonoBehaviour
 		foreach(AreaUsedChallengeDisplay aucd in m_AreaUsedChallengeDisplays)
 		{
 			if(
-				itemsKilledCount >= aucd.Count 
+				aucd && itemsKilledCount >= aucd.Count 
 				&& GlyphManager.Instance.CurrentActiveGlyph == aucd.GlyphToUse 
 			)
 			{

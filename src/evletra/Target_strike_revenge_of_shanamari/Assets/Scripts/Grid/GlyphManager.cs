@@ -524,6 +524,7 @@ public class GlyphManager : MonoBehaviour
           AutoPerfect = true;
 
           OneHitOnlyIsActive = false;
+          m_ActivePowerList.ActivateOneHitOnlyItem(false);
           OneHitOnlyGlyph.End();
 
           Game.Instance.SetTouchTrailColor(m_AutoPerfectTrailColor);
@@ -549,6 +550,7 @@ public class GlyphManager : MonoBehaviour
           OneHitOnlyIsActive = true;
             
           AutoPerfect = false;
+          m_ActivePowerList.ActivateAutoPerfectItem(false);
           AutoPerfectGlyph.End();
 
           m_iOneHitOnlyRounds = 0;
