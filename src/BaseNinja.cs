@@ -196,7 +196,7 @@ public class BaseNinja : DTMonoBehaviour {
 		bIsJumping = true;
 		bIsLanding = false;
 		CurrentState = State.StartingToJump;
-		int iRand = Mathf.FloorToInt(UnityEngine.Random.value * 5 + 1);
+		int iRand = UnityEngine.Random.Range(1, 6);
 		CurrentAnimation = "jumpstart" + iRand;
 		CurrentAnimationSpeed = 1.2f;
 		animation[CurrentAnimation].speed = 1.2f;
@@ -252,7 +252,7 @@ public class BaseNinja : DTMonoBehaviour {
 	public virtual void StartFalling() {
 		if(GetCurrentState() == State.JumpingInMenu) {
 
-			int iRand = Mathf.FloorToInt(UnityEngine.Random.value * 5 + 1);
+			int iRand = UnityEngine.Random.Range(1, 6);
 			CurrentAnimation = "jumpidle" + iRand;
 
 			CurrentState = State.VerticalyFalling;
@@ -573,13 +573,13 @@ public class BaseNinja : DTMonoBehaviour {
 	}
 
 	public virtual void PlaySwordSFX() {
-		SwordAudioSource.clip = SwordSounds[Mathf.FloorToInt(UnityEngine.Random.value * SwordSounds.Length)];
+		SwordAudioSource.clip = SwordSounds[UnityEngine.Random.Range(0, SwordSounds.Length)];
 		SwordAudioSource.volume = Game.Instance.SFXVolume;
 		SwordAudioSource.Play();
 	}
 
 	public virtual void PlayHitSFX() {
-		BodyAudioSource.clip = HitSounds[Mathf.FloorToInt(UnityEngine.Random.value * HitSounds.Length)];
+		BodyAudioSource.clip = HitSounds[UnityEngine.Random.Range(0, HitSounds.Length)];
 		BodyAudioSource.volume = Game.Instance.SFXVolume;
 		BodyAudioSource.Play();
 	}

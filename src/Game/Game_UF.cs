@@ -703,9 +703,9 @@ public partial class Game
         }
 
         TouchSFX_Volumes.Add(Direction.magnitude * SoundDamp);
-        float Average = Direction.magnitude * SoundDamp;
+        float Average = 0;
         for (int i = TouchSFX_Volumes.Count - 1;
-             i > TouchSFX_Volumes.Count - 1 - SoundAvgSampleCount && i > 0;
+             i > TouchSFX_Volumes.Count - 1 - SoundAvgSampleCount && i >= 0;
              i--)
         {
             Average += TouchSFX_Volumes[i];

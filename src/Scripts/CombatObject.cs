@@ -267,7 +267,7 @@ public class CombatObject : MonoBehaviour
 	
 	public virtual void UnPause()
 	{
-		BirthTime = Time.realtimeSinceStartup + AgeBeforePause;
+		BirthTime = Time.realtimeSinceStartup - AgeBeforePause;
 	}
 	
 	public static void InitSparkPool ()
@@ -310,13 +310,13 @@ public class CombatObject : MonoBehaviour
 	}
 	
 	public virtual void PlayAppearSFX() {
-		audio.clip = AppearSFX[Mathf.FloorToInt(Random.value*AppearSFX.Length)];
+		audio.clip = AppearSFX[Random.Range(0, AppearSFX.Length)];
 		audio.volume = Game.Instance.SFXVolume;
 		audio.Play();
 	}
 	
 	public virtual void PlayHitSFX() {
-		audio.clip = HitSFX[Mathf.FloorToInt(Random.value*HitSFX.Length)];
+		audio.clip = HitSFX[Random.Range(0, HitSFX.Length)];
 		audio.volume = Game.Instance.SFXVolume;
 		audio.Play();
 	}

@@ -143,6 +143,11 @@ namespace NinjaYubi.Tests
 			return best;
 		}
 
+		static string Point(string command, Vector2 at)
+		{
+			return string.Format(CultureInfo.InvariantCulture, "{0} {1} {2}", command, at.x, at.y);
+		}
+
 		void Tap(Vector2 at)
 		{
 			Run(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", at.x, at.y));
@@ -288,6 +293,19 @@ namespace NinjaYubi.Tests
 				case "OneWayFollowSlash": Swipe(s.At + Along(s) * 74, s.At - Along(s) * 74); break;	// from its end to its start
 			}
 			Assert.True(OnScreen(s) && HitsLeft(s) == hits, s + " was hit by the wrong gesture");
+			if (s.Kind == "OneWayFollowSlash")
+			{
+				// From its start to its end, but a hundred pixels off it on the way.
+				Vector2 off = Beside(s, 100) - s.At;
+				off = Across(s) * (Vector2.Dot(off, Across(s)) < 0 ? -100 : 100);
+				Run(Point("down", s.At - Along(s) * 74));
+				Run(Point("move", s.At - Along(s) * 68));
+				for (int i = 0; i <= 12; i++)
+					Run(Point("move", s.At + off + Along(s) * (-68 + i * 142 / 12f)));
+				Run(Point("move", s.At + Along(s) * 74));
+				Run("up");
+				Assert.True(OnScreen(s) && HitsLeft(s) == hits, s + " was hit by a swipe off it");
+			}
 
 			for (; hits > 1; hits--)
 			{
@@ -356,6 +374,27 @@ namespace NinjaYubi.Tests
 			m_Game.NoExceptions();
 		}
 
+		// A fading symbol paused by the Back key's question fades on from where it was when the fight resumes.
+		[Fact]
+		public void AFadingSymbolFadesOnFromWhereAPauseLeftIt()
+		{
+			EngineHost.Seed(BombSeed);
+			StartRun("Normal");
+			Func<CombatObject> fading = () => EngineHost.SceneObjects.Select(go => go.GetComponent<CombatObject>())
+				.FirstOrDefault(c => c != null && c.enabled && c.Disapearing);
+			Func<float> alpha = () => fading().GetRenderer().material.color.a;
+			Assert.True(WaitFor(() => fading() != null && alpha() < 0.7f, 20), "no fading symbol");
+			float before = alpha();
+
+			Run("key escape");
+			Assert.True(m_Game.Find<Game>().IsPaused());
+			Run("wait 1");
+			Run("key escape");
+			Run("wait 0.05");
+			Assert.InRange(alpha(), 0, before);
+			m_Game.NoExceptions();
+		}
+
 		// ---------------------------------------------------------------- J8: bombs and shurikens
 
 		[Fact]
@@ -411,6 +450,32 @@ namespace NinjaYubi.Tests
 			Assert.True(WaitFor(() => Player.GetCurrentState() != BaseNinja.State.Fighting, 3));
 			Assert.Equal(BaseNinja.State.Hurt, Player.GetCurrentState());
 			Assert.True(game.FightTimer > 0, "the time ran out before the shuriken came");
+			Assert.Equal(1, PlayerPrefsObscured.GetInt("DefeatShurikenAttacksProgress"));	// deflected once, counted once
+			m_Game.NoExceptions();
+		}
+
+		// Razor Blade (area swipe) deflects a shuriken with a tap; the tap's release and the shuriken's flight off the
+		// screen deflect and count it no more.
+		[Fact]
+		public void RazorBladeDeflectsAShurikenWithATapAndCountsItOnce()
+		{
+			EngineHost.Seed(ShurikenSeed);
+			PlayerPrefsObscured.SetFloat("ShardCount", 500);
+			PlayerPrefsObscured.SetInt("Razor Blade", SkillDisplay.Unlocked);
+			StartRun("Normal");
+			Assert.True(WaitFor(InFight, 20));
+			Run("press GlyphManager.GlyphButtonClick");
+			Run("wait 0.2");
+			Run("press GlyphManager.OnAreaSwipe");
+			Assert.True(GlyphManager.Instance.AreaSwipe);
+			Assert.True(WaitFor(() => Symbols().Any(s => s.Kind == "Shuriken" && s.At.x < 700), 20), "no shuriken came");
+
+			Symbol shuriken = Symbols().First(s => s.Kind == "Shuriken");
+			Tap(shuriken.At);
+			Assert.Equal(1, PlayerPrefsObscured.GetInt("DefeatShurikenAttacksProgress"));
+			Assert.True(WaitFor(() => !Symbols().Any(s => s.Kind == "Shuriken" && (s.At - shuriken.At).magnitude < 200), 3), "the shuriken stayed");
+			Run("wait 1");
+			Assert.Equal(1, PlayerPrefsObscured.GetInt("DefeatShurikenAttacksProgress"));
 			m_Game.NoExceptions();
 		}
 

@@ -143,7 +143,7 @@ public class Armor : MonoBehaviour
     public virtual void PlayHitSFX()
     {
         // Choose a random hit sound.
-        audio.clip = HitSounds[Mathf.FloorToInt(UnityEngine.Random.value * HitSounds.Length)];
+        audio.clip = HitSounds[UnityEngine.Random.Range(0, HitSounds.Length)];
 
         audio.volume = Game.Instance.SFXVolume;
         audio.Play();
@@ -152,7 +152,7 @@ public class Armor : MonoBehaviour
     public virtual void PlayDestroySFX()
     {
         // Choose a random destroy sound.
-        audio.clip = DestroySounds[Mathf.FloorToInt(UnityEngine.Random.value * DestroySounds.Length)];
+        audio.clip = DestroySounds[UnityEngine.Random.Range(0, DestroySounds.Length)];
 
         audio.volume = Game.Instance.SFXVolume;
         audio.Play();

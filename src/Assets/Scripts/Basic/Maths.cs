@@ -38,7 +38,7 @@ using UnityEngine;
   }
   
   public static int RandomInt(int iRange) {
-    return Mathf.FloorToInt(UnityEngine.Random.value * iRange);
+    return UnityEngine.Random.Range(0, iRange);
   }
 
   public static float Clamp (float fNumber, float fMin, float fMax) {

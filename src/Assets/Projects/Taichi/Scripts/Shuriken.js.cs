@@ -32,13 +32,13 @@ public class Shuriken : CombatObject
 	public override void Awake()
 	{
 		this.transform.position = StartRegion.transform.position;
-		float randY = this.transform.position.y + UnityEngine.Random.Range(-1, 1) * UnityEngine.Random.Range(0.0f, StartRegion.bounds.size.y / 2.0f);
+		float randY = this.transform.position.y + UnityEngine.Random.Range(-1.0f, 1.0f) * UnityEngine.Random.Range(0.0f, StartRegion.bounds.size.y / 2.0f);
 		this.transform.position = new UnityEngine.Vector3(
 			this.transform.position.x,
 			randY,
 			this.transform.position.z);
 		this.Target = EndRegion.transform.position;		
-		this.Target.y = this.Target.y + UnityEngine.Random.Range(-1, 1) * UnityEngine.Random.Range(0.0f, EndRegion.bounds.size.y / 2.0f);
+		this.Target.y = this.Target.y + UnityEngine.Random.Range(-1.0f, 1.0f) * UnityEngine.Random.Range(0.0f, EndRegion.bounds.size.y / 2.0f);
 		this.TypeOfAttack = ChallengeManager.AttackType.Shuriken;
 			
 		base.Awake();
@@ -66,11 +66,7 @@ public class Shuriken : CombatObject
 		
 		if (this.TaskCompleted) {
 			if (!this.m_Shuriken.renderer.isVisible) {
-				base.Deactivate();
-				ChallengeManager.Instance.AttackWasDestroyed(TypeOfAttack, 
-					HitsNeeded, 
-					Disapearing, 
-					LoopDisapearing);
+				base.Deactivate(); // counted as destroyed when it was deflected
 				Game.Instance.VerifyIfPlayerWonFight();
 			} else {
 				this.transform.position = 
@@ -173,6 +169,7 @@ public class Shuriken : CombatObject
 			UnityEngine.Vector2 inputPos = Game.GetInputPosition();
 			if (IsInAreaRange( Camera2D.ScreenToWorldPoint(inputPos), GlyphManager.Instance.AreaSwipeTapRange))
 			{
+				WasHit = true;
 				PlayHitSFX();
 				DeflectPerfectly();
 				return DEFAULT_RETURN_VALUE;
@@ -212,6 +209,7 @@ public class Shuriken : CombatObject
 				
 				if (IsInSegmentRange(current, mid, GlyphManager.Instance.AreaSwipeTapRange))
 				{
+					WasHit = true;
 					PlayHitSFX();
 					DeflectPerfectly();
 					return DEFAULT_RETURN_VALUE;

@@ -220,9 +220,9 @@ public class FollowSlash : CombatObject
 	
 	public override bool IsInRange(Vector2 ScreenClickPosition)
 	{
-		Vector2 position = MinCenter.position;
-		Vector2 position2 = MaxCenter.position;
-		float d = distToSegmentSquared(ScreenClickPosition, position, position2);
+		Vector2 position = Camera2D.WorldToScreenPoint(MinCenter.position);
+		Vector2 position2 = Camera2D.WorldToScreenPoint(MaxCenter.position);
+		float d = distToSegment(ScreenClickPosition, position, position2);
 		return d <= FollowRange * Game.Instance.m_fPixelScale;
 	}
 	

@@ -71,7 +71,7 @@ public class OneWayFollowSlash : CombatObject
 		
 		//first, check if the touch is within range of the object
 		Vector3 direction = Camera2D.ScreenToWorldPoint(new Vector3(PreviousClickPosition.x, PreviousClickPosition.y, Camera2D.nearClipPlane)) - CurrentClickPositionSS;
-		ValidFollowSlash = IsInRange(CurrentClickPositionSS) && !(direction.x == 0 && direction.y == 0);
+		ValidFollowSlash = IsInRange(CurrentClickPosition) && !(direction.x == 0 && direction.y == 0);
 		if(ValidFollowSlash)
 		{
 			float DotProduct = Mathf.Abs(Vector3.Dot((MaxScreenPosition - MinScreenPosition).normalized, (PreviousClickPosition - CurrentClickPosition).normalized));
@@ -112,9 +112,9 @@ public class OneWayFollowSlash : CombatObject
 	
 	public override bool IsInRange(Vector2 ScreenClickPosition)
 	{
-		Vector2 position = Min.position;
-		Vector2 position2 = Max.position;
-		float d = distToSegmentSquared(ScreenClickPosition, position, position2);
+		Vector2 position = MinScreenPosition;
+		Vector2 position2 = MaxScreenPosition;
+		float d = distToSegment(ScreenClickPosition, position, position2);
 		return d <= FollowRange * Game.Instance.m_fPixelScale;
 	}
 	

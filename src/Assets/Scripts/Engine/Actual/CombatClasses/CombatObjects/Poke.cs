@@ -45,7 +45,7 @@ public class Poke : CombatObject
 	public override float OnTap(Vector2 ClickPosition)
 	{
 		if(GlyphManager.Instance.AreaSwipe && 
-			IsInAreaRange(ClickPosition, 
+			IsInAreaRange(Camera2D.ScreenToWorldPoint(ClickPosition), 
 				(Camera2D.ScreenToWorldPoint(new Vector3(
 					Screen.width / 2f + PokeRange,
 					0,

@@ -436,14 +436,14 @@ public class Ninja : BaseNinja
 	
 	public override void PlayFootStepSFX()
 	{
-		StepAudioSource.clip = FootStepSounds[ Mathf.FloorToInt( Random.value * FootStepSounds.Length) ];
+		StepAudioSource.clip = FootStepSounds[ Random.Range(0, FootStepSounds.Length) ];
 		StepAudioSource.volume = Game.Instance.SFXVolume;
 		StepAudioSource.Play();
 	}
 	
 	public override void PlayLandingSFX()
 	{
-		StepAudioSource.clip = LandingSounds[ Mathf.FloorToInt( Random.value * LandingSounds.Length) ];
+		StepAudioSource.clip = LandingSounds[ Random.Range(0, LandingSounds.Length) ];
 		StepAudioSource.volume = Game.Instance.SFXVolume;
 		StepAudioSource.Play();
 	}
@@ -453,7 +453,7 @@ public class Ninja : BaseNinja
 		if( !Game.Instance.IsInEndingDialog() )
  			PlayJumpVoiceAudio();
 			
-		ActionAudioSource.clip = JumpSounds[ Mathf.FloorToInt( Random.value * JumpSounds.Length) ];
+		ActionAudioSource.clip = JumpSounds[ Random.Range(0, JumpSounds.Length) ];
 		ActionAudioSource.volume = Game.Instance.SFXVolume;
 		ActionAudioSource.Play();
 		
@@ -471,14 +471,14 @@ public class Ninja : BaseNinja
 	
 	public virtual void PlaySwordImpactSFX()
 	{
-		StepAudioSource.clip = SwordImpactSounds[ Mathf.FloorToInt( Random.value * SwordImpactSounds.Length) ];
+		StepAudioSource.clip = SwordImpactSounds[ Random.Range(0, SwordImpactSounds.Length) ];
 		StepAudioSource.volume = Game.Instance.SFXVolume;
 		StepAudioSource.Play();
 	}
 	
 	public virtual void PlayShurikenHitSFX()
 	{
-		StepAudioSource.clip = ShurikenHitSounds[ Mathf.FloorToInt( Random.value * ShurikenHitSounds.Length) ];
+		StepAudioSource.clip = ShurikenHitSounds[ Random.Range(0, ShurikenHitSounds.Length) ];
 		StepAudioSource.volume = Game.Instance.SFXVolume;
 		StepAudioSource.Play();
 	}
