@@ -150,7 +150,7 @@ namespace NinjaYubi.Tests
 
 		void Tap(Vector2 at)
 		{
-			Run(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", at.x, at.y));
+			Run(Point("tap", at));
 		}
 
 		// Longer than a poke's reach: a shorter quick swipe counts as a tap where it ends.
@@ -162,8 +162,8 @@ namespace NinjaYubi.Tests
 		// A quick flick down across a flying shuriken (it moves left about 8 pixels a frame).
 		void Flick(Vector2 at)
 		{
-			Run(string.Format(CultureInfo.InvariantCulture, "down {0} {1}", at.x - 10, at.y + 60));
-			Run(string.Format(CultureInfo.InvariantCulture, "move {0} {1}", at.x - 12, at.y - 60));
+			Run(Point("down", at + new Vector2(-10, 60)));
+			Run(Point("move", at + new Vector2(-12, -60)));
 			Run("up");
 		}
 
@@ -296,8 +296,7 @@ namespace NinjaYubi.Tests
 			if (s.Kind == "OneWayFollowSlash")
 			{
 				// From its start to its end, but a hundred pixels off it on the way.
-				Vector2 off = Beside(s, 100) - s.At;
-				off = Across(s) * (Vector2.Dot(off, Across(s)) < 0 ? -100 : 100);
+				Vector2 off = Across(s) * (Vector2.Dot(Beside(s, 100) - s.At, Across(s)) < 0 ? -100 : 100);
 				Run(Point("down", s.At - Along(s) * 74));
 				Run(Point("move", s.At - Along(s) * 68));
 				for (int i = 0; i <= 12; i++)
