@@ -20,6 +20,7 @@ namespace NinjaYubi.Tests
 		const int BombSeed = 4;		// Normal, first round: a poke, a poke that fades away and a bomb
 		const int BombLeftSeed = 35;	// Normal, a one-round fight: two pokes and a bomb
 		const int ShurikenSeed = 9;	// Normal, first round: two pokes and two shurikens
+		const int AlongSeed = 13;	// Hard, first round: a follow slash at 18 degrees, a poke and a shuriken
 		const float PokeReach = 70 * 800 / 480f;	// Poke.PokeRange times the pixel scale
 
 		readonly GameTestSession m_Game = new GameTestSession();
@@ -342,6 +343,19 @@ namespace NinjaYubi.Tests
 				Run("wait 0.1");
 			}
 			Assert.Equal(new[] { "FollowSlash", "OneWayFollowSlash", "Poke", "Slash" }, checkedKinds.OrderBy(k => k));
+			m_Game.NoExceptions();
+		}
+
+		// The best swipe for a follow slash, exactly along its axis, strikes it (its angle's cosine may round above 1).
+		[Fact]
+		public void ASwipeExactlyAlongAFollowSlashStrikesIt()
+		{
+			EngineHost.Seed(AlongSeed);
+			StartRun("Hard");
+			WaitForSymbols();
+			Symbol follow = Symbols().Single(s => s.Kind == "FollowSlash");
+			Swipe(follow.At - Along(follow) * 80, follow.At + Along(follow) * 80);
+			Assert.False(OnScreen(follow), follow + " was not struck");
 			m_Game.NoExceptions();
 		}
 

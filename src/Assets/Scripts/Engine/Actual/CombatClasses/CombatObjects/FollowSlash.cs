@@ -189,7 +189,7 @@ public class FollowSlash : CombatObject
 			
 			vCenterLine = Game.ConvertVector3ToVector2(vCenterLine);
 			
-			float angle = 180 / Mathf.PI * Mathf.Acos(Mathf.Abs(Vector3.Dot(vCenterLine.normalized, vLine.normalized)));
+			float angle = 180 / Mathf.PI * Mathf.Acos(Mathf.Min(1, Mathf.Abs(Vector3.Dot(vCenterLine.normalized, vLine.normalized))));
 			WasFullyHit = angle <= MAX_ANGLE;
 			
 			if(WasFullyHit)

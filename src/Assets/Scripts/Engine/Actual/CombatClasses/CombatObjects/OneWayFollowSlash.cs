@@ -74,7 +74,7 @@ public class OneWayFollowSlash : CombatObject
 		ValidFollowSlash = IsInRange(CurrentClickPosition) && !(direction.x == 0 && direction.y == 0);
 		if(ValidFollowSlash)
 		{
-			float DotProduct = Mathf.Abs(Vector3.Dot((MaxScreenPosition - MinScreenPosition).normalized, (PreviousClickPosition - CurrentClickPosition).normalized));
+			float DotProduct = Mathf.Min(1, Mathf.Abs(Vector3.Dot((MaxScreenPosition - MinScreenPosition).normalized, (PreviousClickPosition - CurrentClickPosition).normalized)));
 			FollowCount++;
 			Score += DotProduct;
 			
