@@ -20,14 +20,14 @@ using PlayerPrefs = CodeStage.AntiCheat.PlayerPrefsObscured;
 public partial class MenuScript : DTMonoBehaviour
 {
 	
-	internal sealed partial class dm : GenericGenerator<WaitForSeconds>
+	internal sealed partial class TutorialRoutine : GenericGenerator<WaitForSeconds>
 	{
 		[Serializable]
-		internal sealed class dn : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
+		internal sealed class Enumerator : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
 			internal MenuScript menu;
 			
-			public dn(MenuScript self_)
+			public Enumerator(MenuScript self_)
 			{
 				menu = self_;
 			}
@@ -59,35 +59,35 @@ public partial class MenuScript : DTMonoBehaviour
 	}
 
 	[Serializable]
-	internal sealed partial class dm : GenericGenerator<WaitForSeconds>
+	internal sealed partial class TutorialRoutine : GenericGenerator<WaitForSeconds>
 	{
 		internal MenuScript menu;
 
-		public dm(MenuScript self_)
+		public TutorialRoutine(MenuScript self_)
 		{
 			menu = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new MenuScript.dm.dn(menu);
+			return new MenuScript.TutorialRoutine.Enumerator(menu);
 		}
 	}
 
 
 	[Serializable]
-	internal sealed class dp : GenericGenerator<WaitForSeconds>
+	internal sealed class PlayRoutine : GenericGenerator<WaitForSeconds>
 	{
 		internal MenuScript menu;
 
-		public dp(MenuScript self_)
+		public PlayRoutine(MenuScript self_)
 		{
 			menu = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new MenuScript.dp.Enumerator(menu);
+			return new MenuScript.PlayRoutine.Enumerator(menu);
 		}
 
 		[Serializable]
@@ -136,18 +136,18 @@ public partial class MenuScript : DTMonoBehaviour
 
 
 	[Serializable]
-	internal sealed class dr : GenericGenerator<WaitForSeconds>
+	internal sealed class MissionContinueRoutine : GenericGenerator<WaitForSeconds>
 	{
 		internal MenuScript menu;
 
-		public dr(MenuScript self_)
+		public MissionContinueRoutine(MenuScript self_)
 		{
 			menu = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new MenuScript.dr.Enumerator(menu);
+			return new MenuScript.MissionContinueRoutine.Enumerator(menu);
 		}
 
 		[Serializable]
@@ -191,18 +191,18 @@ public partial class MenuScript : DTMonoBehaviour
 
 
 	[Serializable]
-	internal sealed class dt : GenericGenerator<WaitForSeconds>
+	internal sealed class MissionRestartRoutine : GenericGenerator<WaitForSeconds>
 	{
 		internal MenuScript menu;
 
-		public dt(MenuScript self_)
+		public MissionRestartRoutine(MenuScript self_)
 		{
 			menu = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new MenuScript.dt.Enumerator(menu);
+			return new MenuScript.MissionRestartRoutine.Enumerator(menu);
 		}
 
 		[Serializable]
@@ -243,18 +243,18 @@ public partial class MenuScript : DTMonoBehaviour
 
 
 	[Serializable]
-	internal sealed class dv : GenericGenerator<WaitForSeconds>
+	internal sealed class ConfirmationYesRoutine : GenericGenerator<WaitForSeconds>
 	{
 		internal MenuScript menu;
 
-		public dv(MenuScript self_)
+		public ConfirmationYesRoutine(MenuScript self_)
 		{
 			menu = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new MenuScript.dv.Enumerator(menu);
+			return new MenuScript.ConfirmationYesRoutine.Enumerator(menu);
 		}
 
 		[Serializable]
@@ -300,18 +300,18 @@ public partial class MenuScript : DTMonoBehaviour
 
 
 	[Serializable]
-	internal sealed class dx : GenericGenerator<WaitForSeconds>
+	internal sealed class ConfirmationNoRoutine : GenericGenerator<WaitForSeconds>
 	{
 		internal MenuScript menu;
 
-		public dx(MenuScript self_)
+		public ConfirmationNoRoutine(MenuScript self_)
 		{
 			menu = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new MenuScript.dx.Enumerator(menu);
+			return new MenuScript.ConfirmationNoRoutine.Enumerator(menu);
 		}
 
 		[Serializable]
@@ -352,18 +352,18 @@ public partial class MenuScript : DTMonoBehaviour
 
 
 	[Serializable]
-	internal sealed class dz : GenericGenerator<WaitForSeconds>
+	internal sealed class ShopRoutine : GenericGenerator<WaitForSeconds>
 	{
 		internal MenuScript menu;
 
-		public dz(MenuScript self_)
+		public ShopRoutine(MenuScript self_)
 		{
 			menu = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new MenuScript.dz.Enumerator(menu);
+			return new MenuScript.ShopRoutine.Enumerator(menu);
 		}
 
 		[Serializable]
@@ -404,18 +404,18 @@ public partial class MenuScript : DTMonoBehaviour
 
 
 	[Serializable]
-	internal sealed class eb : GenericGenerator<WaitForSeconds>
+	internal sealed class ShopArmoryRoutine : GenericGenerator<WaitForSeconds>
 	{
 		internal MenuScript menu;
 
-		public eb(MenuScript self_)
+		public ShopArmoryRoutine(MenuScript self_)
 		{
 			menu = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new MenuScript.eb.Enumerator(menu);
+			return new MenuScript.ShopArmoryRoutine.Enumerator(menu);
 		}
 
 		[Serializable]
@@ -456,18 +456,18 @@ public partial class MenuScript : DTMonoBehaviour
 
 
 	[Serializable]
-	internal sealed class ed : GenericGenerator<WaitForSeconds>
+	internal sealed class ShopSkillTreeRoutine : GenericGenerator<WaitForSeconds>
 	{
 		internal MenuScript menu;
 
-		public ed(MenuScript self_)
+		public ShopSkillTreeRoutine(MenuScript self_)
 		{
 			menu = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new MenuScript.ed.Enumerator(menu);
+			return new MenuScript.ShopSkillTreeRoutine.Enumerator(menu);
 		}
 
 		[Serializable]
@@ -508,18 +508,18 @@ public partial class MenuScript : DTMonoBehaviour
 
 
 	[Serializable]
-	internal sealed class ef : GenericGenerator<WaitForSeconds>
+	internal sealed class DifficultyEasyRoutine : GenericGenerator<WaitForSeconds>
 	{
 		internal MenuScript menu;
 
-		public ef(MenuScript self_)
+		public DifficultyEasyRoutine(MenuScript self_)
 		{
 			menu = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new MenuScript.ef.Enumerator(menu);
+			return new MenuScript.DifficultyEasyRoutine.Enumerator(menu);
 		}
 
 		[Serializable]
@@ -563,18 +563,18 @@ public partial class MenuScript : DTMonoBehaviour
 
 
 	[Serializable]
-	internal sealed class eh : GenericGenerator<WaitForSeconds>
+	internal sealed class DifficultyNormalRoutine : GenericGenerator<WaitForSeconds>
 	{
 		internal MenuScript menu;
 
-		public eh(MenuScript self_)
+		public DifficultyNormalRoutine(MenuScript self_)
 		{
 			menu = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new MenuScript.eh.Enumerator(menu);
+			return new MenuScript.DifficultyNormalRoutine.Enumerator(menu);
 		}
 
 		[Serializable]
@@ -618,18 +618,18 @@ public partial class MenuScript : DTMonoBehaviour
 
 
 	[Serializable]
-	internal sealed class ej : GenericGenerator<WaitForSeconds>
+	internal sealed class DifficultyHardRoutine : GenericGenerator<WaitForSeconds>
 	{
 		internal MenuScript menu;
 
-		public ej(MenuScript self_)
+		public DifficultyHardRoutine(MenuScript self_)
 		{
 			menu = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new MenuScript.ej.Enumerator(menu);
+			return new MenuScript.DifficultyHardRoutine.Enumerator(menu);
 		}
 
 		[Serializable]
@@ -673,18 +673,18 @@ public partial class MenuScript : DTMonoBehaviour
 
 
 	[Serializable]
-	internal sealed class el : GenericGenerator<WaitForSeconds>
+	internal sealed class DifficultyBackRoutine : GenericGenerator<WaitForSeconds>
 	{
 		internal MenuScript menu;
 
-		public el(MenuScript self_)
+		public DifficultyBackRoutine(MenuScript self_)
 		{
 			menu = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new MenuScript.el.Enumerator(menu);
+			return new MenuScript.DifficultyBackRoutine.Enumerator(menu);
 		}
 
 		[Serializable]
@@ -725,18 +725,18 @@ public partial class MenuScript : DTMonoBehaviour
 
 
 	[Serializable]
-	internal sealed class en : GenericGenerator<WaitForSeconds>
+	internal sealed class CreditsRoutine : GenericGenerator<WaitForSeconds>
 	{
 		internal MenuScript menu;
 
-		public en(MenuScript self_)
+		public CreditsRoutine(MenuScript self_)
 		{
 			menu = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new MenuScript.en.Enumerator(menu);
+			return new MenuScript.CreditsRoutine.Enumerator(menu);
 		}
 
 		[Serializable]
@@ -777,18 +777,18 @@ public partial class MenuScript : DTMonoBehaviour
 
 
 	[Serializable]
-	internal sealed class ep : GenericGenerator<WaitForSeconds>
+	internal sealed class CreditsBackRoutine : GenericGenerator<WaitForSeconds>
 	{
 		internal MenuScript menu;
 
-		public ep(MenuScript self_)
+		public CreditsBackRoutine(MenuScript self_)
 		{
 			menu = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new MenuScript.ep.Enumerator(menu);
+			return new MenuScript.CreditsBackRoutine.Enumerator(menu);
 		}
 
 		[Serializable]
@@ -829,18 +829,18 @@ public partial class MenuScript : DTMonoBehaviour
 
 
 	[Serializable]
-	internal sealed class er : GenericGenerator<WaitForSeconds>
+	internal sealed class ShopBackRoutine : GenericGenerator<WaitForSeconds>
 	{
 		internal MenuScript menu;
 
-		public er(MenuScript self_)
+		public ShopBackRoutine(MenuScript self_)
 		{
 			menu = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new MenuScript.er.Enumerator(menu);
+			return new MenuScript.ShopBackRoutine.Enumerator(menu);
 		}
 
 		[Serializable]
@@ -892,18 +892,18 @@ public partial class MenuScript : DTMonoBehaviour
 
 
 	[Serializable]
-	internal sealed class et : GenericGenerator<WaitForSeconds>
+	internal sealed class ShopDailyRewardRoutine : GenericGenerator<WaitForSeconds>
 	{
 		internal MenuScript menu;
 
-		public et(MenuScript self_)
+		public ShopDailyRewardRoutine(MenuScript self_)
 		{
 			menu = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new MenuScript.et.Enumerator(menu);
+			return new MenuScript.ShopDailyRewardRoutine.Enumerator(menu);
 		}
 
 		[Serializable]
@@ -950,18 +950,18 @@ public partial class MenuScript : DTMonoBehaviour
 
 
 	[Serializable]
-	internal sealed class ev : GenericGenerator<WaitForSeconds>
+	internal sealed class ShopFreeSparksRoutine : GenericGenerator<WaitForSeconds>
 	{
 		internal MenuScript menu;
 
-		public ev(MenuScript self_)
+		public ShopFreeSparksRoutine(MenuScript self_)
 		{
 			menu = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new MenuScript.ev.Enumerator(menu);
+			return new MenuScript.ShopFreeSparksRoutine.Enumerator(menu);
 		}
 
 		[Serializable]
@@ -1002,18 +1002,18 @@ public partial class MenuScript : DTMonoBehaviour
 
 
 	[Serializable]
-	internal sealed class ex : GenericGenerator<WaitForSeconds>
+	internal sealed class BuyBundle1Routine : GenericGenerator<WaitForSeconds>
 	{
 		internal MenuScript menu;
 
-		public ex(MenuScript self_)
+		public BuyBundle1Routine(MenuScript self_)
 		{
 			menu = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new MenuScript.ex.Enumerator(menu);
+			return new MenuScript.BuyBundle1Routine.Enumerator(menu);
 		}
 
 		[Serializable]
@@ -1064,28 +1064,28 @@ public partial class MenuScript : DTMonoBehaviour
 
 
 	[Serializable]
-	internal sealed partial class ez : GenericGenerator<WaitForSeconds>
+	internal sealed partial class BuyBundle2Routine : GenericGenerator<WaitForSeconds>
 	{
-		internal MenuScript op;
+		internal MenuScript menu;
 
-		public ez(MenuScript self_)
+		public BuyBundle2Routine(MenuScript self_)
 		{
-			op = self_;
+			menu = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new MenuScript.ez.fa(op);
+			return new MenuScript.BuyBundle2Routine.Enumerator(menu);
 		}
 
 		[Serializable]
-		internal sealed partial class fa : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
+		internal sealed partial class Enumerator : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
-			internal MenuScript oq;
+			internal MenuScript menu;
 
-			public fa(MenuScript self_)
+			public Enumerator(MenuScript self_)
 			{
-				oq = self_;
+				menu = self_;
 			}
 		}
 	}

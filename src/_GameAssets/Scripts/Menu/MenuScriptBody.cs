@@ -4,9 +4,9 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-// The body of MenuScript: its fields, the button handlers that start the routines of the two MenuScript.cs files,
-// the panel moves, the states that open the game's other screens (armory, skill tree, challenges, high scores,
-// options, tutorial, shop, Tapjoy), the start of a run and the purchase results.
+// The body of MenuScript: its fields, the button handlers that start the routines of MenuScript.cs and
+// MenuScriptBundleRateTapjoyRoutines.cs, the panel moves, the states that open the game's other screens (armory,
+// skill tree, challenges, high scores, options, tutorial, shop, Tapjoy), the start of a run and the purchase results.
 // A menu panel slides between an "in" and an "out" local position set in the scene; once out, the menu opens what
 // m_eNextMenuState names.
 public partial class MenuScript
@@ -250,102 +250,102 @@ public partial class MenuScript
 
 	public virtual void PlayButtonClick()
 	{
-		StartCoroutine_Auto(new dp(this).GetEnumerator());
+		StartCoroutine_Auto(new PlayRoutine(this).GetEnumerator());
 	}
 
 	public virtual void TutorialButtonClick()
 	{
-		StartCoroutine_Auto(new dm(this).GetEnumerator());
+		StartCoroutine_Auto(new TutorialRoutine(this).GetEnumerator());
 	}
 
 	public virtual void MissionContinueButtonClick()
 	{
-		StartCoroutine_Auto(new dr(this).GetEnumerator());
+		StartCoroutine_Auto(new MissionContinueRoutine(this).GetEnumerator());
 	}
 
 	public virtual void MissionRestartButtonClick()
 	{
-		StartCoroutine_Auto(new dt(this).GetEnumerator());
+		StartCoroutine_Auto(new MissionRestartRoutine(this).GetEnumerator());
 	}
 
 	public virtual void ConfirmationYesButtonClick()
 	{
-		StartCoroutine_Auto(new dv(this).GetEnumerator());
+		StartCoroutine_Auto(new ConfirmationYesRoutine(this).GetEnumerator());
 	}
 
 	public virtual void ConfirmationNoButtonClick()
 	{
-		StartCoroutine_Auto(new dx(this).GetEnumerator());
+		StartCoroutine_Auto(new ConfirmationNoRoutine(this).GetEnumerator());
 	}
 
 	public virtual void ShopButtonClick()
 	{
-		StartCoroutine_Auto(new dz(this).GetEnumerator());
+		StartCoroutine_Auto(new ShopRoutine(this).GetEnumerator());
 	}
 
 	public virtual void ShopArmoryButtonClick()
 	{
-		StartCoroutine_Auto(new eb(this).GetEnumerator());
+		StartCoroutine_Auto(new ShopArmoryRoutine(this).GetEnumerator());
 	}
 
 	public virtual void ShopSkillTreeButtonClick()
 	{
-		StartCoroutine_Auto(new ed(this).GetEnumerator());
+		StartCoroutine_Auto(new ShopSkillTreeRoutine(this).GetEnumerator());
 	}
 
 	public virtual void DifficultyEasyButtonClick()
 	{
-		StartCoroutine_Auto(new ef(this).GetEnumerator());
+		StartCoroutine_Auto(new DifficultyEasyRoutine(this).GetEnumerator());
 	}
 
 	public virtual void DifficultyNormalButtonClick()
 	{
-		StartCoroutine_Auto(new eh(this).GetEnumerator());
+		StartCoroutine_Auto(new DifficultyNormalRoutine(this).GetEnumerator());
 	}
 
 	public virtual void DifficultyHardButtonClick()
 	{
-		StartCoroutine_Auto(new ej(this).GetEnumerator());
+		StartCoroutine_Auto(new DifficultyHardRoutine(this).GetEnumerator());
 	}
 
 	public virtual void DifficultyBackButtonClick()
 	{
-		StartCoroutine_Auto(new el(this).GetEnumerator());
+		StartCoroutine_Auto(new DifficultyBackRoutine(this).GetEnumerator());
 	}
 
 	public virtual void CreditsButtonClick()
 	{
-		StartCoroutine_Auto(new en(this).GetEnumerator());
+		StartCoroutine_Auto(new CreditsRoutine(this).GetEnumerator());
 	}
 
 	public virtual void CreditsBackButtonClick()
 	{
-		StartCoroutine_Auto(new ep(this).GetEnumerator());
+		StartCoroutine_Auto(new CreditsBackRoutine(this).GetEnumerator());
 	}
 
 	public virtual void ShopBackButtonClick()
 	{
-		StartCoroutine_Auto(new er(this).GetEnumerator());
+		StartCoroutine_Auto(new ShopBackRoutine(this).GetEnumerator());
 	}
 
 	public virtual void ShopDailyRewardButtonClick()
 	{
-		StartCoroutine_Auto(new et(this).GetEnumerator());
+		StartCoroutine_Auto(new ShopDailyRewardRoutine(this).GetEnumerator());
 	}
 
 	public virtual void ShopFreeSparksButtonClick()
 	{
-		StartCoroutine_Auto(new ev(this).GetEnumerator());
+		StartCoroutine_Auto(new ShopFreeSparksRoutine(this).GetEnumerator());
 	}
 
 	public virtual void ShopBundle1ButtonClick()
 	{
-		StartCoroutine_Auto(new ex(this).GetEnumerator());
+		StartCoroutine_Auto(new BuyBundle1Routine(this).GetEnumerator());
 	}
 
 	public virtual void ShopBundle2ButtonClick()
 	{
-		StartCoroutine_Auto(new ez(this).GetEnumerator());
+		StartCoroutine_Auto(new BuyBundle2Routine(this).GetEnumerator());
 	}
 
 	public virtual void ShopBundle3ButtonClick()

@@ -1,8 +1,8 @@
 using System;
 
 public partial class MenuScript : DTMonoBehaviour {
-	internal sealed partial class ez : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds> {
-		internal sealed partial class fa : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator {
+	internal sealed partial class BuyBundle2Routine : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds> {
+		internal sealed partial class Enumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator {
 			public override bool MoveNext() {
 				switch (_state) {
 				case 1:
@@ -11,17 +11,17 @@ public partial class MenuScript : DTMonoBehaviour {
 					}
 				case 2:
 					{
-						oq.EnableShopButtons(false);
-						oq.m_ServerMessage.gameObject.SetActive(true);
-						oq.m_ServerMessage.Text = "Contacting server...";
-						oq.m_ServerMessageLoadIcon.SetActive(true);
+						menu.EnableShopButtons(false);
+						menu.m_ServerMessage.gameObject.SetActive(true);
+						menu.m_ServerMessage.Text = "Contacting server...";
+						menu.m_ServerMessageLoadIcon.SetActive(true);
 						if (Game.Instance.m_AndroidPlatform == AndroidPlatform.Google)
 							{
-								IAP.purchaseConsumableProduct("mediumbundle", new System.Action<bool>(oq.onPurchaseBundle2));
+								IAP.purchaseConsumableProduct("mediumbundle", new System.Action<bool>(menu.onPurchaseBundle2));
 							}
 						else
 							{
-								MoVendAndroid.purchaseProduct(oq.m_MovendAwesomeBundleID);
+								MoVendAndroid.purchaseProduct(menu.m_MovendAwesomeBundleID);
 							}
 						YieldDefault(1);
 						return false;
@@ -29,8 +29,8 @@ public partial class MenuScript : DTMonoBehaviour {
 				default:
 					{
 						Game.Instance.PlayButtonSound();
-						oq.m_UIManager.blockInput = true;
-						Game.Instance.DoButtonScaleBump(oq.m_ShopBundle2Button, (float)1);
+						menu.m_UIManager.blockInput = true;
+						Game.Instance.DoButtonScaleBump(menu.m_ShopBundle2Button, 1);
 						return Yield(2, new UnityEngine.WaitForSeconds(ButtonWaitTime));
 					}
 				}
@@ -85,7 +85,7 @@ public partial class MenuScript : DTMonoBehaviour {
 					{
 						Game.Instance.PlayButtonSound();
 						menu.m_UIManager.blockInput = true;
-						Game.Instance.DoButtonScaleBump(menu.m_ShopBundle3Button, (float)1);
+						Game.Instance.DoButtonScaleBump(menu.m_ShopBundle3Button, 1);
 						return Yield(2, new UnityEngine.WaitForSeconds(ButtonWaitTime));
 					}
 				}
@@ -130,7 +130,7 @@ public partial class MenuScript : DTMonoBehaviour {
 					{
 						Game.Instance.PlayButtonSound();
 						menu.m_UIManager.blockInput = true;
-						Game.Instance.DoButtonScaleBump(menu.m_RateNoButton, (float)1);
+						Game.Instance.DoButtonScaleBump(menu.m_RateNoButton, 1);
 						return Yield(2, new UnityEngine.WaitForSeconds(ButtonWaitTime));
 					}
 				}
@@ -175,7 +175,7 @@ public partial class MenuScript : DTMonoBehaviour {
 					{
 						Game.Instance.PlayButtonSound();
 						menu.m_UIManager.blockInput = true;
-						Game.Instance.DoButtonScaleBump(menu.m_RateYesButton, (float)1);
+						Game.Instance.DoButtonScaleBump(menu.m_RateYesButton, 1);
 						return Yield(2, new UnityEngine.WaitForSeconds(ButtonWaitTime));
 					}
 				}
@@ -223,13 +223,13 @@ public partial class MenuScript : DTMonoBehaviour {
 					}
 				default:
 					{
-						Game.Instance.m_ScoreManager.AddToScore((float)menu.m_iReceivedTapJoySparks, 1);
+						Game.Instance.m_ScoreManager.AddToScore(menu.m_iReceivedTapJoySparks, 1);
 						Game.Instance.m_ScoreManager.SaveScore();
 						CodeStage.AntiCheat.PlayerPrefsObscured.Save();
 						Game.Instance.PlayButtonSound();
 						menu.m_TapjoyMessage.Text = "You got free sparks!";
 						menu.m_TapjoyLoadIcon.SetActive(false);
-						return Yield(2, new UnityEngine.WaitForSeconds((float)1));
+						return Yield(2, new UnityEngine.WaitForSeconds(1));
 					}
 				}
 			}
@@ -277,7 +277,7 @@ public partial class MenuScript : DTMonoBehaviour {
 					{
 						Game.Instance.PlayButtonSound();
 						menu.m_UIManager.blockInput = true;
-						Game.Instance.DoButtonScaleBump(menu.m_TapjoyRetryButton.gameObject, (float)1);
+						Game.Instance.DoButtonScaleBump(menu.m_TapjoyRetryButton.gameObject, 1);
 						return Yield(2, new UnityEngine.WaitForSeconds(ButtonWaitTime));
 					}
 				}
@@ -327,7 +327,7 @@ public partial class MenuScript : DTMonoBehaviour {
 					{
 						Game.Instance.PlayButtonSound();
 						menu.m_UIManager.blockInput = true;
-						Game.Instance.DoButtonScaleBump(menu.m_TapjoyShowOfferWallButton.gameObject, (float)1);
+						Game.Instance.DoButtonScaleBump(menu.m_TapjoyShowOfferWallButton.gameObject, 1);
 						return Yield(2, new UnityEngine.WaitForSeconds(ButtonWaitTime));
 					}
 				}
@@ -372,7 +372,7 @@ public partial class MenuScript : DTMonoBehaviour {
 					{
 						Game.Instance.PlayButtonSound();
 						menu.m_UIManager.blockInput = true;
-						Game.Instance.DoButtonScaleBump(menu.m_TapjoyBackButton.gameObject, (float)1);
+						Game.Instance.DoButtonScaleBump(menu.m_TapjoyBackButton.gameObject, 1);
 						return Yield(2, new UnityEngine.WaitForSeconds(ButtonWaitTime));
 					}
 				}
