@@ -59,7 +59,7 @@ public class ChallengeDisplay : MonoBehaviour {
 	public virtual void UpdateProgress(){
 		
 		if(CurrentProgress < Objective){
-			m_UIProgressBar.Value = ((float)CurrentProgress/(float.Parse(Objective.ToString())));
+			m_UIProgressBar.Value = ((float)CurrentProgress/Objective);
 		
 			m_ProgressText.Text = (Objective-CurrentProgress) + " Left";
 		}

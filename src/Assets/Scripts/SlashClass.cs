@@ -98,36 +98,36 @@ public class Slash : CombatObject
 	
 	public override float OnSwipe(UnityEngine.Vector2 PreviousMousePosition)
 	{
-		bool test = false;
+		bool validIntersection = false;
 		
 		
 		
 		UnityEngine.Vector2 inputPos = Game.GetInputPosition();
 		if (GlyphManager.Instance.AreaSwipe)
 		{
-			UnityEngine.Vector3 current = Camera2D.ScreenToWorldPoint(PreviousMousePosition);
-			UnityEngine.Vector3 mid = Camera2D.ScreenToWorldPoint(inputPos);
+			UnityEngine.Vector3 vLast = Camera2D.ScreenToWorldPoint(PreviousMousePosition);
+			UnityEngine.Vector3 vNow = Camera2D.ScreenToWorldPoint(inputPos);
 			
-			if (IsInSegmentRange(current, mid, GlyphManager.Instance.AreaSwipeRange))
+			if (IsInSegmentRange(vLast, vNow, GlyphManager.Instance.AreaSwipeRange))
 			{
 				Score = MAX_COMPLETION_SCORE;
 				return Score;
 			}
 		}
 		
-		bool bResult1 = IsLeft( m_Min1Screen,
+		bool bLastLeftSide = IsLeft( m_Min1Screen,
 			   		 	  m_Max1Screen,
 			 		 	  inputPos);
-		bool bResult2 = IsLeft( m_Min1Screen,
+		bool bCurrentLeftSide = IsLeft( m_Min1Screen,
 			 		 	  m_Max1Screen,
 			 		 	  PreviousMousePosition);
-		if (bResult2 != bResult1 )
+		if (bCurrentLeftSide != bLastLeftSide )
 		{
-			test = storeIntersection(m_Min1Screen,
+			validIntersection = storeIntersection(m_Min1Screen,
 					 		 					m_Max1Screen,
 				 		 						PreviousMousePosition,
 		 			 								inputPos);
-			if (test)
+			if (validIntersection)
 			{
 				if (inRange( m_Min1Screen.x, m_Min1Screen.y, m_Max1Screen.x, m_Max1Screen.y, m_vStoredIntersection.x, m_vStoredIntersection.y))
 				{
@@ -148,21 +148,21 @@ public class Slash : CombatObject
 		}
 		
 				
-		bool bResult3 = !IsLeft( m_Min2Screen,
+		bool bLastRightSide = !IsLeft( m_Min2Screen,
 					 		 m_Max2Screen,
 					 		 inputPos);
-		bool bResult4 = !IsLeft( m_Min2Screen,
+		bool bCurrentRightSide = !IsLeft( m_Min2Screen,
 					 		 m_Max2Screen,
 					 		 PreviousMousePosition);
 		
-		if (bResult4 != bResult3 )
+		if (bCurrentRightSide != bLastRightSide )
 		{
-			test = storeIntersection(m_Min2Screen,
+			validIntersection = storeIntersection(m_Min2Screen,
 					 		 					m_Max2Screen,
 				 		 						PreviousMousePosition,
 		 			 								inputPos);
 	
-			if (test)
+			if (validIntersection)
 			{
 				if (inRange( m_Min2Screen.x, m_Min2Screen.y, m_Max2Screen.x, m_Max2Screen.y, m_vStoredIntersection.x, m_vStoredIntersection.y))
 				{

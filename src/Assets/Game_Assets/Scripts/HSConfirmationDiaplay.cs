@@ -729,30 +729,30 @@ public class HSConfirmationDiaplay: DTMonoBehaviour
 		
 		public void UpdateLikeSection()
 		{
-			bool bDidGetFacebookReward=!CodeStage.AntiCheat.PlayerPrefsObscured.HasKey("GotFacebookLikeReward");
-			bool bDidGetTwitterReward=!CodeStage.AntiCheat.PlayerPrefsObscured.HasKey("GotTwitterLikeReward");
+			bool bCanGetFacebookReward=!CodeStage.AntiCheat.PlayerPrefsObscured.HasKey("GotFacebookLikeReward");
+			bool bCanGetTwitterReward=!CodeStage.AntiCheat.PlayerPrefsObscured.HasKey("GotTwitterLikeReward");
 			
 			
-			float Alpha=bDidGetFacebookReward?1.0f:0.25f;
+			float Alpha=bCanGetFacebookReward?1.0f:0.25f;
 			Color TempColor=m_LikeFacebookButton.Color;
 			TempColor.a=Alpha;
 			m_LikeFacebookButton.Color=TempColor;
-			Alpha=bDidGetFacebookReward?1.0f:0.25f;
+			Alpha=bCanGetFacebookReward?1.0f:0.25f;
 			TempColor=m_LikeFacebookReward.Color;
 			TempColor.a=Alpha;
 			m_LikeFacebookReward.Color=TempColor;
 			
-			Alpha=bDidGetTwitterReward?1.0f:0.25f;
+			Alpha=bCanGetTwitterReward?1.0f:0.25f;
 			TempColor=m_LikeTwitterButton.Color;
 			TempColor.a=Alpha;
 			m_LikeTwitterButton.Color=TempColor;
-			Alpha=bDidGetTwitterReward?1.0f:0.25f;
+			Alpha=bCanGetTwitterReward?1.0f:0.25f;
 			TempColor=m_LikeTwitterReward.Color;
 			TempColor.a=Alpha;
 			m_LikeTwitterReward.Color=TempColor;
 
 			
-			Alpha= bDidGetFacebookReward && bDidGetTwitterReward ?1.0f:0.25f;
+			Alpha= bCanGetFacebookReward && bCanGetTwitterReward ?1.0f:0.25f;
 			TempColor=m_LikeLabel.Color;
 			TempColor.a=Alpha;
 			m_LikeLabel.Color=TempColor;

@@ -56,7 +56,7 @@ public class ScoreManager : DTMonoBehaviour {
 		if( !CodeStage.AntiCheat.PlayerPrefsObscured.HasKey(ShardCountKey)) {
 			CodeStage.AntiCheat.PlayerPrefsObscured.SetFloat(ShardCountKey, BaseScore);
 		}
-		SetScore(UnityScript.Lang.UnityBuiltins.parseFloat(CodeStage.AntiCheat.PlayerPrefsObscured.GetFloat(ShardCountKey, (float)0)));
+		SetScore(UnityScript.Lang.UnityBuiltins.parseFloat(CodeStage.AntiCheat.PlayerPrefsObscured.GetFloat(ShardCountKey, 0)));
 		m_ScoreBeforeUpdate = m_Score;
 		SetComboDisplayPoints();
 		m_HSConfirmationDiaplay.AddEventListener(HSConfirmationDiaplay.DialogOverEvent, this);
@@ -78,7 +78,7 @@ public class ScoreManager : DTMonoBehaviour {
 		if( UnityEngine.Input.GetMouseButtonUp(0)) {
 			ResetComboWithoutLiftingFinger();
 		}
-		m_CurentDisplayScore = UnityEngine.Mathf.Lerp(m_ScoreBeforeUpdate, m_Score, (float)1 - (float)((m_ScoreUpdateEndTime - UnityEngine.Time.realtimeSinceStartup)/(float)m_ScoreUpdateDuration));
+		m_CurentDisplayScore = UnityEngine.Mathf.Lerp(m_ScoreBeforeUpdate, m_Score, 1 - (m_ScoreUpdateEndTime - UnityEngine.Time.realtimeSinceStartup)/m_ScoreUpdateDuration);
 		if( m_CurentDisplayScore == m_Score) {
 			m_ScoreBeforeUpdate = m_Score;
 		}
@@ -87,7 +87,7 @@ public class ScoreManager : DTMonoBehaviour {
 
 	public virtual void DisplayFullCombo() {
 		CompletionDisplayManager.Instance.ShowBonusDisplay("Super Combo!");
-		AddToScore((float)RoundSparks*Game.Instance.GetSparksMultiplier()*AllComboBonus,(int)1);
+		AddToScore(RoundSparks*Game.Instance.GetSparksMultiplier()*AllComboBonus,1);
 	}
 
 	public virtual void IncrementCombo() {
@@ -110,7 +110,7 @@ public class ScoreManager : DTMonoBehaviour {
 
 	public virtual void StartHSConfirmationDisplay() {
 		if( !(m_RealScore <= 0)) {
-			StartCoroutine_Auto(m_HSConfirmationDiaplay.ShowPostScore((int)UnityEngine.Mathf.Floor((float)m_RealScore), (int)CurrentHighScore, (int)GetBestScore()));
+			StartCoroutine_Auto(m_HSConfirmationDiaplay.ShowPostScore((int)UnityEngine.Mathf.Floor(m_RealScore), (int)CurrentHighScore, (int)GetBestScore()));
 		} else {
 			m_HSConfirmationDiaplay.DisableVisibleObjects();
 			m_HSConfirmationDiaplay.gameObject.SetActive(true);
@@ -147,13 +147,13 @@ public class ScoreManager : DTMonoBehaviour {
 
 	public virtual void SaveScore() {
 		CodeStage.AntiCheat.PlayerPrefsObscured.SetFloat(ShardCountKey, GetScore());
-		if( !((float)UnityEngine.Mathf.Floor((float)m_RealScore) <= GetBestScore())) {
-			CodeStage.AntiCheat.PlayerPrefsObscured.SetFloat(HighScoreKey + Game.Instance.m_CurrentMode.ToString(), UnityEngine.Mathf.Floor((float)m_RealScore));
+		if( !(UnityEngine.Mathf.Floor(m_RealScore) <= GetBestScore())) {
+			CodeStage.AntiCheat.PlayerPrefsObscured.SetFloat(HighScoreKey + Game.Instance.m_CurrentMode.ToString(), UnityEngine.Mathf.Floor(m_RealScore));
 		}
 	}
 
 	public virtual void AddToScore(float pScoreToAdd, int Combo) {
-		SetScore(GetScore() + pScoreToAdd*((float)1 + (float)((Combo - 1)*ComboMultiplier)));
+		SetScore(GetScore() + pScoreToAdd*(1 + (Combo - 1)*ComboMultiplier));
 	}
 
 	public virtual void AddToRealScore() {
@@ -190,7 +190,7 @@ public class ScoreManager : DTMonoBehaviour {
 	}
 
 	public virtual void AddToRoundScore(float pScore, int Combo) {
-		RoundSparks += pScore*((float)1 + (float)((Combo - 1)*ComboMultiplier));
+		RoundSparks += pScore*(1 + (Combo - 1)*ComboMultiplier);
 	}
 
 	public virtual void Pause() {
@@ -221,7 +221,7 @@ public class ScoreManager : DTMonoBehaviour {
 	}
 
 	public virtual float GetBestScore() {
-		return CodeStage.AntiCheat.PlayerPrefsObscured.GetFloat(HighScoreKey + Game.Instance.m_CurrentMode.ToString(), (float)0);
+		return CodeStage.AntiCheat.PlayerPrefsObscured.GetFloat(HighScoreKey + Game.Instance.m_CurrentMode.ToString(), 0);
 	}
 
 	public virtual void SetRealScore(int iScore) {

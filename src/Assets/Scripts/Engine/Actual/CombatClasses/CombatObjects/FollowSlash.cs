@@ -69,14 +69,14 @@ public class FollowSlash : CombatObject
 	
 	public override float GetTapDistance(Vector2 ClickPosition)
 	{
-		Vector2 positionSS = Camera2D.ScreenToWorldPoint(new Vector3(ClickPosition.x, ClickPosition.y, Camera2D.nearClipPlane));
-		return GetAreaDist(positionSS);
+		Vector2 worldPosition = Camera2D.ScreenToWorldPoint(new Vector3(ClickPosition.x, ClickPosition.y, Camera2D.nearClipPlane));
+		return GetAreaDist(worldPosition);
 	}
 	
 	public override bool OnTapTest(Vector2 ClickPosition)
 	{
-		Vector2 positionSS = Camera2D.ScreenToWorldPoint(new Vector3(ClickPosition.x, ClickPosition.y, Camera2D.nearClipPlane));
-		return GlyphManager.Instance.AreaSwipe && IsInAreaRange(positionSS, GlyphManager.Instance.AreaSwipeTapRange);
+		Vector2 worldPosition = Camera2D.ScreenToWorldPoint(new Vector3(ClickPosition.x, ClickPosition.y, Camera2D.nearClipPlane));
+		return GlyphManager.Instance.AreaSwipe && IsInAreaRange(worldPosition, GlyphManager.Instance.AreaSwipeTapRange);
 	}
 	
 	public override float OnTap(Vector2 ClickPosition)
@@ -84,8 +84,8 @@ public class FollowSlash : CombatObject
 		if(GlyphManager.Instance.AreaSwipe)
 		{
 			Vector2 MousePoint = Game.GetInputPosition();
-			Vector2 positionSS = Camera2D.ScreenToWorldPoint(new Vector3(MousePoint.x, MousePoint.y, Camera2D.nearClipPlane));
-			if(IsInAreaRange(positionSS, GlyphManager.Instance.AreaSwipeTapRange)) {
+			Vector2 worldPosition = Camera2D.ScreenToWorldPoint(new Vector3(MousePoint.x, MousePoint.y, Camera2D.nearClipPlane));
+			if(IsInAreaRange(worldPosition, GlyphManager.Instance.AreaSwipeTapRange)) {
 				Score = MAX_COMPLETION_SCORE; 
 				return Score;
 			}
@@ -220,9 +220,7 @@ public class FollowSlash : CombatObject
 	
 	public override bool IsInRange(Vector2 ScreenClickPosition)
 	{
-		Vector2 position = Camera2D.WorldToScreenPoint(MinCenter.position);
-		Vector2 position2 = Camera2D.WorldToScreenPoint(MaxCenter.position);
-		float d = distToSegment(ScreenClickPosition, position, position2);
+		float d = distToSegment(ScreenClickPosition, Camera2D.WorldToScreenPoint(MinCenter.position), Camera2D.WorldToScreenPoint(MaxCenter.position));
 		return d <= FollowRange * Game.Instance.m_fPixelScale;
 	}
 	
@@ -234,12 +232,12 @@ public class FollowSlash : CombatObject
 		
 		for (int i = 0; i < NumSparks; ++i)
 		{
-			SparkList[CurrentSpark].transform.position = MinCenter.position + (Vector3)((float)i * Offset);
+			SparkList[CurrentSpark].transform.position = MinCenter.position + (Vector3)(i * Offset);
 			
 			int midAdjustedZOrder = CurrentSparkZ;
 			//keep all sparks on the same plane
 			Vector3 originalPosition = SparkList[CurrentSpark].transform.position;
-			originalPosition.z = (float)midAdjustedZOrder;
+			originalPosition.z = midAdjustedZOrder;
 			SparkList[CurrentSpark].transform.position = originalPosition;
 			
 			// Make sure the spark is in the correct state, including the red overlay
@@ -254,16 +252,12 @@ public class FollowSlash : CombatObject
 	
 	public override float GetAreaDist(Vector2 ClickPosition)
 	{
-		Vector2 position2 = MinCenter.position;
-		Vector2 position = MaxCenter.position;
-		return distToSegment(ClickPosition, position2, position);
+		return distToSegment(ClickPosition, MinCenter.position, MaxCenter.position);
 	}
 	
 	public override bool IsInAreaRange(Vector2 ClickPosition, float Range)
 	{
-		Vector2 position2 = MinCenter.position;
-		Vector2 position = MaxCenter.position;
-		float d = distToSegment(ClickPosition, position2, position);
+		float d = distToSegment(ClickPosition, MinCenter.position, MaxCenter.position);
 		return d <= Range * Game.Instance.m_fPixelScale;
 	}
 	

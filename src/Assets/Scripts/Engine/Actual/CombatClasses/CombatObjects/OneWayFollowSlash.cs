@@ -59,7 +59,7 @@ public class OneWayFollowSlash : CombatObject
 		WasFullyHit = false;
 		
 		Vector2 CurrentClickPosition = Game.GetMousePosition();
-		Vector3 CurrentClickPositionSS = Camera2D.ScreenToWorldPoint(new Vector3(CurrentClickPosition.x, CurrentClickPosition.y, Camera2D.nearClipPlane));
+		Vector3 CurrentClickWorldPosition = Camera2D.ScreenToWorldPoint(new Vector3(CurrentClickPosition.x, CurrentClickPosition.y, Camera2D.nearClipPlane));
 		
 		if(!ValidFollowSlash)
 		{
@@ -70,7 +70,7 @@ public class OneWayFollowSlash : CombatObject
 		}
 		
 		//first, check if the touch is within range of the object
-		Vector3 direction = Camera2D.ScreenToWorldPoint(new Vector3(PreviousClickPosition.x, PreviousClickPosition.y, Camera2D.nearClipPlane)) - CurrentClickPositionSS;
+		Vector3 direction = Camera2D.ScreenToWorldPoint(new Vector3(PreviousClickPosition.x, PreviousClickPosition.y, Camera2D.nearClipPlane)) - CurrentClickWorldPosition;
 		ValidFollowSlash = IsInRange(CurrentClickPosition) && !(direction.x == 0 && direction.y == 0);
 		if(ValidFollowSlash)
 		{
@@ -80,11 +80,11 @@ public class OneWayFollowSlash : CombatObject
 			
 			//find out if this object has been combo'd
 			WasFullyHit = IsInRange(CurrentClickPosition, MaxScreenPosition) 
-					   && 180 / Mathf.PI * Mathf.Acos((Score / (float)FollowCount)) <= MAX_FOLLOW_ANGLE;
+					   && 180 / Mathf.PI * Mathf.Acos(Score / FollowCount) <= MAX_FOLLOW_ANGLE;
 			
 			if(WasFullyHit)
 			{
-				Score = Maths.Clamp(GlyphManager.Instance.AutoPerfect? MAX_COMPLETION_SCORE : (180 / Mathf.PI * Mathf.Acos((Score / (float)FollowCount))) / MAX_FOLLOW_ANGLE, 0, 1);
+				Score = Maths.Clamp(GlyphManager.Instance.AutoPerfect? MAX_COMPLETION_SCORE : (180 / Mathf.PI * Mathf.Acos(Score / FollowCount)) / MAX_FOLLOW_ANGLE, 0, 1);
 				
 				this.HitCount += 1;
 				
@@ -112,9 +112,7 @@ public class OneWayFollowSlash : CombatObject
 	
 	public override bool IsInRange(Vector2 ScreenClickPosition)
 	{
-		Vector2 position = MinScreenPosition;
-		Vector2 position2 = MaxScreenPosition;
-		float d = distToSegment(ScreenClickPosition, position, position2);
+		float d = distToSegment(ScreenClickPosition, MinScreenPosition, MaxScreenPosition);
 		return d <= FollowRange * Game.Instance.m_fPixelScale;
 	}
 	
@@ -126,12 +124,12 @@ public class OneWayFollowSlash : CombatObject
 		
 		for (int i = 0; i < NumSparks; ++i)
 		{
-			SparkList[CurrentSpark].transform.position = Camera2D.ScreenToWorldPoint((Vector3)(MinScreenPosition + ((float)i *  Offset)));
+			SparkList[CurrentSpark].transform.position = Camera2D.ScreenToWorldPoint(MinScreenPosition + i * Offset);
 			
 			int midAdjustedZOrder = CurrentSparkZ;
 			//keep all sparks on the same plane
 			Vector3 originalPosition = SparkList[CurrentSpark].transform.position;
-			originalPosition.z = (float)midAdjustedZOrder;
+			originalPosition.z = midAdjustedZOrder;
 			SparkList[CurrentSpark].transform.position = originalPosition;
 			
 			// Make sure the spark is in the correct state, including the red overlay
@@ -146,9 +144,7 @@ public class OneWayFollowSlash : CombatObject
 	
 	public override bool IsInAreaRange(Vector2 ClickPosition, float Range)
 	{
-		Vector2 position2 = Min.position;
-		Vector2 position = Max.position;
-		float d = distToSegment(ClickPosition, position2, position);
+		float d = distToSegment(ClickPosition, Min.position, Max.position);
 		return d <= Range * Game.Instance.m_fPixelScale;
 	}
 	

@@ -40,7 +40,7 @@ public class DTMonoBehaviour : MonoBehaviour
 			{
 				for ( int i = 0 ; i < pListenerList.Count ; ++i ) 
 				{
-					DTMonoBehaviour pListener = pListenerList[i] as DTMonoBehaviour;
+					DTMonoBehaviour pListener = pListenerList[i];
 					if ( pListener == listener ) 
 					{
 						pListenerList.RemoveAt(i);
@@ -66,7 +66,7 @@ public class DTMonoBehaviour : MonoBehaviour
 		{
 			for ( int i = 0 ; i < pListenerList.Count ; ++i ) 
 			{
-				DTMonoBehaviour pListener = pListenerList[i] as DTMonoBehaviour;
+				DTMonoBehaviour pListener = pListenerList[i];
 				pListener.OnEvent(@event);
 			}
 		}
@@ -502,7 +502,7 @@ public class PlayerPrefsX : MonoBehaviour
 
 	public static bool SetStringArray(string key, string[] stringArray)
 	{
-		return (SetStringArray(key, stringArray, "\n"[0]) ? 1 : 0) != 0;
+		return SetStringArray(key, stringArray, "\n"[0]);
 	}
 	
 	public static string[] GetStringArray(string key, char separator)
