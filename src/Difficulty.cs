@@ -80,8 +80,7 @@ public class Difficulty : DTMonoBehaviour
     public virtual void ResetAttackStrenghts()
     {
         int i = 0;
-        int num = AttackStrenghts.Length;
-        while (i < num)
+        while (i < AttackStrenghts.Length)
         {
             AttackStrenghts[i] = 0;
             i++;
@@ -218,8 +217,7 @@ public class Difficulty : DTMonoBehaviour
         if (BombWeights.Count != 0)
         {
             int weightedRandomIndex = GetWeightedRandomIndex(BombWeights);
-            int result = BombCountList[GetWeightedRandomIndex(BombWeights)];
-            return result;
+            return BombCountList[GetWeightedRandomIndex(BombWeights)];
         }
         else { return 0; }
     }
@@ -229,8 +227,7 @@ public class Difficulty : DTMonoBehaviour
         if (ShurikenWeights.Count != 0)
         {
             int weightedRandomIndex = GetWeightedRandomIndex(ShurikenWeights);
-            int result = ShurikenCountList[weightedRandomIndex];
-            return result;
+            return ShurikenCountList[weightedRandomIndex];
         }
         else { return 0; }
     }

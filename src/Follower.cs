@@ -14,15 +14,9 @@ public class Follower : MonoBehaviour
 	
 	public virtual  void LateUpdate ()
 	{
-		float _transform_position_x_1 = target.position.x ;
-		
-		Vector3 _transform_position_2 = transform.position ;
-		
-		float _transform_position_x_3;
-		_transform_position_2.x = _transform_position_x_3 = _transform_position_x_1 ;
-		
-		Vector3 _transform_position_4;
-		transform.position = _transform_position_4 = _transform_position_2 ;
+		Vector3 position = transform.position ;
+		position.x = target.position.x ;
+		transform.position = position ;
 	}
 	
 	public virtual void Main ()

@@ -34,22 +34,19 @@ public class BackGroundManager : MonoBehaviour {
 	}
 
 	public virtual void MoveBackground() {
-		var temp_float = m_Camera.position.x;
 		var temp_position = transform.position;
-		temp_position.x = temp_float;
+		temp_position.x = m_Camera.position.x;
 		transform.position = temp_position;
 		if (!m_XOnly) {
-			var temp_float_2 = (m_Camera.position.y + HeightDiffrence);
 			var temp_position_2 = transform.position;
-			temp_position_2.y = temp_float_2;
+			temp_position_2.y = (m_Camera.position.y + HeightDiffrence);
 			transform.position = temp_position_2;
 		}
 	}
 
 	public virtual void ShiftBackground() {
-		var temp_float = (m_FullBackground.position.x - GetMovement());
 		var temp_position = m_FullBackground.position;
-		temp_position.x = temp_float;
+		temp_position.x = (m_FullBackground.position.x - GetMovement());
 		m_FullBackground.position = temp_position;
 	}
 

@@ -36,9 +36,8 @@ public class BackGroundManager2D : MonoBehaviour {
 		}
 		for (int i = 1; i < m_BackgroundArray.Length; i++) {
 			m_BackgroundMovedArray[i] = true;
-			var temp_float = ((m_BackgroundArray[(i - 1)].position.x + (m_BackgroundArray[(i - 1)].renderer.bounds.size.x / 2)) + (m_BackgroundArray[i].renderer.bounds.size.x / 2));
 			var temp_position = m_BackgroundArray[i].position;
-			temp_position.x = temp_float;
+			temp_position.x = ((m_BackgroundArray[(i - 1)].position.x + (m_BackgroundArray[(i - 1)].renderer.bounds.size.x / 2)) + (m_BackgroundArray[i].renderer.bounds.size.x / 2));
 			m_BackgroundArray[i].position = temp_position;
 		}
 	}
@@ -67,13 +66,11 @@ public class BackGroundManager2D : MonoBehaviour {
 
 	public virtual void MoveBackground() {
 		var translation = (m_MovingCamera.position - LastCameraPosition);
-		var temp_float = (transform.position.x + (translation.x * X_MovementRatio));
 		var temp_position = transform.position;
-		temp_position.x = temp_float;
+		temp_position.x = (transform.position.x + (translation.x * X_MovementRatio));
 		transform.position = temp_position;
-		var temp_float_2 = (transform.position.y + (translation.y * Y_MovementRatio));
 		var temp_position_2 = transform.position;
-		temp_position_2.y = temp_float_2;
+		temp_position_2.y = (transform.position.y + (translation.y * Y_MovementRatio));
 		transform.position = temp_position_2;
 	}
 
@@ -84,9 +81,8 @@ public class BackGroundManager2D : MonoBehaviour {
 				if (!m_BackgroundMovedArray[i]) {
 					m_BackgroundMovedArray[i] = true;
 					PreviousIndex = GetPreviousBackGroundIndex(i);
-					var temp_float = ((m_BackgroundArray[PreviousIndex].position.x + (m_BackgroundArray[PreviousIndex].renderer.bounds.size.x / 2)) + (m_BackgroundArray[i].renderer.bounds.size.x / 2));
 					var temp_position = m_BackgroundArray[i].position;
-					temp_position.x = temp_float;
+					temp_position.x = ((m_BackgroundArray[PreviousIndex].position.x + (m_BackgroundArray[PreviousIndex].renderer.bounds.size.x / 2)) + (m_BackgroundArray[i].renderer.bounds.size.x / 2));
 					m_BackgroundArray[i].position = temp_position;
 				}
 			}

@@ -16,29 +16,25 @@ public class BackGroundManagerWithRare : BackGroundManager {
 		if (bBackgroundNowVisible) {
 			if (!m_Background1.renderer.isVisible) {
 				if (!bRareBackGroundWasSeen) {
-					var temp_float = (m_RareBackground.localPosition.x + m_RareBackground.renderer.bounds.size.x);
 					var temp_localPosition = m_Background1.localPosition;
-					temp_localPosition.x = temp_float;
+					temp_localPosition.x = (m_RareBackground.localPosition.x + m_RareBackground.renderer.bounds.size.x);
 					m_Background1.localPosition = temp_localPosition;
 					bRareBackGroundWasSeen = true;
 				}
 				else {
-					var temp_float_2 = (m_Background3.localPosition.x + m_Background3.renderer.bounds.size.x);
 					var temp_localPosition_2 = m_Background1.localPosition;
-					temp_localPosition_2.x = temp_float_2;
+					temp_localPosition_2.x = (m_Background3.localPosition.x + m_Background3.renderer.bounds.size.x);
 					m_Background1.localPosition = temp_localPosition_2;
 				}
 			}
 			if (!m_Background2.renderer.isVisible) {
-				var temp_float_3 = (m_Background1.localPosition.x + m_Background1.renderer.bounds.size.x);
 				var temp_localPosition_3 = m_Background2.localPosition;
-				temp_localPosition_3.x = temp_float_3;
+				temp_localPosition_3.x = (m_Background1.localPosition.x + m_Background1.renderer.bounds.size.x);
 				m_Background2.localPosition = temp_localPosition_3;
 			}
 			if (!m_Background3.renderer.isVisible) {
-				var temp_float_4 = (m_Background2.localPosition.x + m_Background2.renderer.bounds.size.x);
 				var temp_localPosition_4 = m_Background3.localPosition;
-				temp_localPosition_4.x = temp_float_4;
+				temp_localPosition_4.x = (m_Background2.localPosition.x + m_Background2.renderer.bounds.size.x);
 				m_Background3.localPosition = temp_localPosition_4;
 			}
 		}

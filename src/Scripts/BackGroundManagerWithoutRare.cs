@@ -10,9 +10,8 @@ public class BackGroundManagerWithoutRare : BackGroundManager {
 		int PreviousIndex = 0;
 		for (int i = 1; i < m_BackgroundArray.Length; i++) {
 			PreviousIndex = GetPreviousBackGroundIndex(i);
-			var temp_float = ((m_BackgroundArray[PreviousIndex].position.x + (m_BackgroundArray[PreviousIndex].renderer.bounds.size.x / 2)) + (m_BackgroundArray[i].renderer.bounds.size.x / 2));
 			var temp_position = m_BackgroundArray[i].position;
-			temp_position.x = temp_float;
+			temp_position.x = ((m_BackgroundArray[PreviousIndex].position.x + (m_BackgroundArray[PreviousIndex].renderer.bounds.size.x / 2)) + (m_BackgroundArray[i].renderer.bounds.size.x / 2));
 			m_BackgroundArray[i].position = temp_position;
 			m_BackgroundMovedArray[i] = true;
 		}
@@ -31,9 +30,8 @@ public class BackGroundManagerWithoutRare : BackGroundManager {
 					if (!m_BackgroundMovedArray[i]) {
 						m_BackgroundMovedArray[i] = true;
 						PreviousIndex = GetPreviousBackGroundIndex(i);
-						var temp_float = ((m_BackgroundArray[PreviousIndex].position.x + (m_BackgroundArray[PreviousIndex].renderer.bounds.size.x / 2)) + (m_BackgroundArray[i].renderer.bounds.size.x / 2));
 						var temp_position = m_BackgroundArray[i].position;
-						temp_position.x = temp_float;
+						temp_position.x = ((m_BackgroundArray[PreviousIndex].position.x + (m_BackgroundArray[PreviousIndex].renderer.bounds.size.x / 2)) + (m_BackgroundArray[i].renderer.bounds.size.x / 2));
 						m_BackgroundArray[i].position = temp_position;
 					}
 				}

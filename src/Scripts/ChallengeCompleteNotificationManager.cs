@@ -23,7 +23,7 @@ public class ChallengeCompleteNotificationManager : MonoBehaviour {
 		if ((NotificationTitleList.Count > 0 && !m_ChallengeCompleteNotification.gameObject.activeSelf) && !Game.Instance.m_MenuScript.IsInInGameSkillTree()) {
 			m_ChallengeCompleteNotification.m_TitleText.Text = NotificationTitleList[0];
 			m_ChallengeCompleteNotification.m_LevelText.Text = NotificationLevelList[0];
-			Game.Instance.m_ScoreManager.AddToScore(((float)(NotificationPointsList[0])), 1);
+			Game.Instance.m_ScoreManager.AddToScore(NotificationPointsList[0], 1);
 			m_ChallengeCompleteNotification.gameObject.SetActive(true);
 			NotificationTitleList.RemoveAt(0);
 			NotificationLevelList.RemoveAt(0);

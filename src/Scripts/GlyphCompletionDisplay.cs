@@ -15,10 +15,8 @@ public class GlyphCompletionDisplay : DTMonoBehaviour
     public virtual void Init( Vector2 position, float scale, int SkillFrame)
     {
         gameObject.transform.position = position;
-        var s = scale;
-        this.transform.localScale = new Vector3( s,  this.transform.localScale.y,  this.transform.localScale.z);
-        s = scale;
-        this.transform.localScale =  new Vector3(this.transform.localScale.x,  s,  this.transform.localScale.z);
+        this.transform.localScale = new Vector3( scale,  this.transform.localScale.y,  this.transform.localScale.z);
+        this.transform.localScale =  new Vector3(this.transform.localScale.x,  scale,  this.transform.localScale.z);
         
         gameObject.SetActive( true );
         m_PackedSprite.PlayAnim( 0, SkillFrame );

@@ -108,8 +108,8 @@ public class InOutDisplay : MonoBehaviour
     public virtual void Refresh( string Text)
 	{
         this.transform.position =  m_InPoint;
-        var value2 = this.transform.position.y - m_iIndex * m_fSpacing;
-        this.transform.position =  new Vector3(this.transform.position.x,  value2,  this.transform.position.z);
+        var value = this.transform.position.y - m_iIndex * m_fSpacing;
+        this.transform.position =  new Vector3(this.transform.position.x,  value,  this.transform.position.z);
         m_SpriteText.Text = Text;
         InWaitTime = Active = true;
         Alive = false;

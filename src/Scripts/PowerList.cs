@@ -10,9 +10,9 @@ public class PowerList : MonoBehaviour
     // Awake is called when the script instance is being loaded.
     public virtual void Awake()
     {
-        foreach (ListItemSkillDisplay m_ListItemSkillDisplay in ListItemSkillDisplayList)
+        foreach (ListItemSkillDisplay item in ListItemSkillDisplayList)
         {
-           m_ListItemSkillDisplay.gameObject.SetActive( false );
+           item.gameObject.SetActive( false );
         }
     }
     

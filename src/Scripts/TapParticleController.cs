@@ -39,10 +39,9 @@ public class TapParticleController : MonoBehaviour {
 	}
 
 	public virtual void Emit(Vector2 CurrentMousePosition) {
-		ParticleList[CurrentParticle].position = m_Camera2D.ScreenToWorldPoint(((Vector3)(CurrentMousePosition)));
-		var temp_float = CurrentParticleZ;
+		ParticleList[CurrentParticle].position = m_Camera2D.ScreenToWorldPoint(CurrentMousePosition);
 		var temp_Position = ParticleList[CurrentParticle].position;
-		temp_Position.z = temp_float;
+		temp_Position.z = CurrentParticleZ;
 		ParticleList[CurrentParticle].position = temp_Position;
 		IncrementCurrentParticleZ();
 		ParticleList[CurrentParticle].gameObject.SetActive(true);
