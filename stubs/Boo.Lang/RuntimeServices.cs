@@ -1,7 +1,7 @@
 // Stand-in for Boo.Lang.Runtime.RuntimeServices (the dynamic helpers Boo/UnityScript-compiled code calls).
 // Does the same conversions as the real runtime for the calls the game makes: Coerce returns the value when it
-// already is of the type, else converts numbers/enums or uses an implicit conversion operator; op_Addition
-// concatenates a string with any value; UnboxBoolean/UnboxInt32 unbox or convert.
+// already is of the type, else converts numbers/enums or uses an implicit conversion operator; UnboxBoolean/UnboxInt32
+// unbox or convert.
 using System;
 using System.Globalization;
 using System.Reflection;
@@ -38,11 +38,6 @@ namespace Boo.Lang.Runtime
 					return method;
 			}
 			return null;
-		}
-
-		public static string op_Addition(string lhs, object rhs)
-		{
-			return string.Concat(lhs, rhs);
 		}
 
 		public static bool UnboxBoolean(object value)

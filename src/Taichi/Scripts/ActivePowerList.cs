@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 
 [System.Serializable]
 public class ActivePowerList : UnityEngine.MonoBehaviour
@@ -16,7 +15,7 @@ public class ActivePowerList : UnityEngine.MonoBehaviour
 	{
 		m_Armor.SetActive(true);
 		m_ArmorText.gameObject.SetActive(true);
-		m_ArmorText.Text = RuntimeServices.op_Addition("", iArmor);
+		m_ArmorText.Text = "" + iArmor;
     }
     
     public virtual void HideArmorRating()
@@ -36,7 +35,7 @@ public class ActivePowerList : UnityEngine.MonoBehaviour
 		m_LastChance2.SetActive(iCount == 2);
 		m_LastChance3.SetActive(iCount == 3);
 		m_LastChanceText.gameObject.SetActive(iCount > 0);
-		m_LastChanceText.Text = RuntimeServices.op_Addition("", iCount);
+		m_LastChanceText.Text = "" + iCount;
 	}
     
     public UnityEngine.GameObject m_AreaSwipeItem;

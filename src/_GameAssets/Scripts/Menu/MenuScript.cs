@@ -1,7 +1,6 @@
 using System;
 
 using Boo.Lang;
-using Boo.Lang.Runtime;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -937,7 +936,7 @@ public partial class MenuScript : DTMonoBehaviour
 						Game.Instance.m_ScoreManager.AddToScore(2500, 1);
 						Game.Instance.m_ScoreManager.SaveScore();
 						CodeStage.AntiCheat.PlayerPrefsObscured.Save();
-						menu.m_ShopSparks.Text = RuntimeServices.op_Addition(string.Empty, Mathf.FloorToInt(Game.Instance.m_ScoreManager.GetScore()));
+						menu.m_ShopSparks.Text = string.Empty + Mathf.FloorToInt(Game.Instance.m_ScoreManager.GetScore());
 						menu.UpdateDailyRewardButton();
 						YieldDefault(1);
 						break;

@@ -259,12 +259,12 @@ public partial class Game
         int RomdX = int.Parse(RH.GetRandomValue().ToString());
         int RomdY = int.Parse(TabRH[RomdX].GetRandomValue().ToString());
 
-        float PartWidth = Screen.width * CombatSpawnAreaInDeviceX / (float)MAX_X;
-        float PartHeight = Screen.height * CombatSpawnAreaInDeviceY / (float)MAX_Y;
+        float PartWidth = Screen.width * CombatSpawnAreaInDeviceX / MAX_X;
+        float PartHeight = Screen.height * CombatSpawnAreaInDeviceY / MAX_Y;
 
         float ColumnX = Screen.width * CombatSpawnAreaInDeviceX / MAX_X * RomdX +
                         (Screen.width - Screen.width * CombatSpawnAreaInDeviceX) / 2;
-        float RowY = Screen.height * CombatSpawnAreaInDeviceY / (float)MAX_Y * RomdY +
+        float RowY = Screen.height * CombatSpawnAreaInDeviceY / MAX_Y * RomdY +
                        (Screen.height - Screen.height * CombatSpawnAreaInDeviceY) / 2;
         CombatObject RefObj = (CombatObject)Instantiate(Prefab, m_Camera2D.ScreenToWorldPoint(new Vector3(
                 Random
@@ -1559,7 +1559,7 @@ public partial class Game
         m_iMission = Mathf.Min(CodeStage.AntiCheat.PlayerPrefsObscured.GetInt("Mission", 0), MaxMission);
     }
 
-    public void ProcessCombo(CombatObject @object)
+    public void ProcessCombo(CombatObject combatObject)
     {
         if (Time.time - LastComboTime < MaxComboTime)
         {
@@ -1662,8 +1662,8 @@ public partial class Game
             }
 
             EnemyNinjaColorSet = true;
-            Transform transform = m_EnemyNinja.transform.FindChild("Ninja_Body_V01_001");
-            Material SkinnedMaterial = transform.renderer.material;
+            Transform EnemyBody = m_EnemyNinja.transform.FindChild("Ninja_Body_V01_001");
+            Material SkinnedMaterial = EnemyBody.renderer.material;
 
             if (m_CurrentMode == 3)
             {

@@ -1,5 +1,5 @@
 /*
-		BackToMenuConfirmationDisplay.js
+		BackToMenuConfirmationDisplay.cs
 		
 	Attach this script as a component of any game object
 	with a panel and buttons that represent yes/no
