@@ -20,7 +20,7 @@ public class DTMonoBehaviour : MonoBehaviour
 		List<DTMonoBehaviour> pListenerList = null;
 		if ( m_EventListeners.ContainsKey(szEvent) ) 
 		{
-			pListenerList = RuntimeServices.Coerce(m_EventListeners[szEvent], typeof(List<DTMonoBehaviour>)) as List<DTMonoBehaviour>;
+			pListenerList = m_EventListeners[szEvent] as List<DTMonoBehaviour>;
 			pListenerList.Add(listener);
 		} 
 		else 
@@ -35,7 +35,7 @@ public class DTMonoBehaviour : MonoBehaviour
 	{
 		if ( m_EventListeners.ContainsKey(szEvent) ) 
 		{
-			List<DTMonoBehaviour> pListenerList = RuntimeServices.Coerce(m_EventListeners[szEvent], typeof(List<DTMonoBehaviour>)) as List<DTMonoBehaviour>;
+			List<DTMonoBehaviour> pListenerList = m_EventListeners[szEvent] as List<DTMonoBehaviour>;
 			if (null != pListenerList ) 
 			{
 				for ( int i = 0 ; i < pListenerList.Count ; ++i ) 
@@ -850,7 +850,7 @@ public class ResourceHash
 	{ 
 		if(m_MaterialHash.ContainsKey(material))
 		{
-			int nCount = RuntimeServices.UnboxInt32(m_MaterialHash[material]);
+			int nCount = (int)m_MaterialHash[material];
             m_MaterialHash[material] = nCount + 1;
 		}
 		else
@@ -863,7 +863,7 @@ public class ResourceHash
 	{ 
 		if(m_MaterialHash.ContainsKey(material))
 		{
-			int nCount = RuntimeServices.UnboxInt32(m_MaterialHash[material]);
+			int nCount = (int)m_MaterialHash[material];
             m_MaterialHash[material] = nCount - 1;
 		}
 	}
@@ -872,7 +872,7 @@ public class ResourceHash
 	{ 
 		if(m_MaterialHash.ContainsKey(material))
 		{
-			return RuntimeServices.UnboxInt32(m_MaterialHash[material]);
+			return (int)m_MaterialHash[material];
 		}
 		else
 		{
@@ -884,7 +884,7 @@ public class ResourceHash
 	{ 
 		if(m_TextureHash.ContainsKey(texture))
 		{
-			int nCount = RuntimeServices.UnboxInt32(m_TextureHash[texture]);
+			int nCount = (int)m_TextureHash[texture];
             m_TextureHash[texture] = nCount + 1;
 		}
 		else
@@ -897,7 +897,7 @@ public class ResourceHash
 	{ 
 		if(m_TextureHash.ContainsKey(texture))
 		{
-			int nCount = RuntimeServices.UnboxInt32(m_TextureHash[texture]);
+			int nCount = (int)m_TextureHash[texture];
             m_TextureHash[texture] = nCount - 1;
 		}
 	}
@@ -906,7 +906,7 @@ public class ResourceHash
 	{ 
 		if(m_TextureHash.ContainsKey(texture))
 		{
-			return RuntimeServices.UnboxInt32(m_TextureHash[texture]);
+			return (int)m_TextureHash[texture];
 		}
 		else
 		{
